@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class ScoreData
+{
+	public float lastScore;
+	public float highScore;
+}
