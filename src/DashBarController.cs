@@ -14,7 +14,7 @@ public class DashBarController : DotsMeter {
 
 	private void Start(){ 
 		_timer = new Timer(restartPointTime, false);
-		_timer.tickEvent.AddListener(OnTimer);
+		_timer.tickEvent.AddListener += OnTimer;
 		Reset();
 	}
 

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System;
 using DG.Tweening;
 using UnityEngine ;
+using DarkTonic.MasterAudio;
 using UnityEngine.Cloud.Analytics;
 using ChartboostSDK;
 
@@ -537,7 +538,7 @@ public class GameManager : MonoBehaviour, ILoadGameData
 		
 		DataManager.CanRevive		= false;
 		
-		uiGame.ShowRevive();
+		uiGame.ShowRevive(true);
 	}
 	
 	public void EndGameScreen()

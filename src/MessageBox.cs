@@ -23,7 +23,7 @@ public class MessageBox: MonoBehaviour {
 	
 	protected virtual void Start(){ 
 		if( _clickToClose ){ 
-			GameManager.Instance.touchController.OnSwipe.AddListener(OnSwipe);
+			GameManager.Instance.touchController.OnSwipe.AddListener += OnSwipe;
 		}
 	}
 	

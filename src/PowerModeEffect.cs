@@ -1,4 +1,5 @@
 using UnityEngine;
+using DarkTonic.MasterAudio;
 
 using DG.Tweening;
 
@@ -46,7 +47,7 @@ public class PowerModeEffect : MonoBehaviour
 	public void ShowBackground()
 	{
 		lines.SetActive (true);
-		Utils.FadeInSprite(_powerBackground, duration:0.2f,targetOp:0.8f, ease:Ease.InOutExpo);
+		Utils.FadeInSprite(_powerBackground, duration:0.2f,finalAlphaVal:0.8f, ease:Ease.InOutExpo);
 	}
 	
 	public void HideBackground()
@@ -62,7 +63,7 @@ public class PowerModeEffect : MonoBehaviour
 	public void ShowPower()
 	{
 		MasterAudio.PlaySoundAndForget ("powerupON");
-		Utils.FadeInSprite(_powerForeground, duration:0.2f, targetOp:0.8f, ease:Ease.InOutExpo);
+		Utils.FadeInSprite(_powerForeground, duration:0.2f, finalAlphaVal:0.8f, ease:Ease.InOutExpo);
 		Utils.SetLocalY (_powerForegroundTransform, _powerForegroundInitY - 100f);
 		_powerForegroundTransform.DOLocalMoveY (_powerForegroundInitY, 0.8f).SetEase (Ease.InCubic).OnComplete (() => OnShowPowerComplete ());
 	}

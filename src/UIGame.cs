@@ -1,4 +1,5 @@
 using UnityEngine;
+using DarkTonic.MasterAudio;
 using DG.Tweening;
 
 public class UIGame : UIScreen, ISetPowerMode
@@ -46,7 +47,7 @@ public class UIGame : UIScreen, ISetPowerMode
 		_death_text = GameObject.Find("Text_death").GetComponent<DualText>();		
 		_centralMessageBox = GameObject.Find("TextBoxGameUI").GetComponent<tk2dTextMesh>();
 		_bossWarning = GameObject.Find("BossWarning");
-		powerBar.onMaxReached.AddListener(OnBarMaxReached);		
+		powerBar.onMaxReached.AddListener += OnBarMaxReached;		
 		_death_text.Hide();
 		_pointsTf = _pointsText.transform;
 		SuperDash = false;
@@ -59,7 +60,7 @@ public class UIGame : UIScreen, ISetPowerMode
 		_pool = GetComponent<ObjectPool>();
 		pushBar.gameObject.SetActive(false);
 		
-		powerBar.onMinReached.AddListener(OnBarMinReached);
+		powerBar.onMinReached.AddListener += OnBarMinReached;
 		_originalBarDecSpeed = powerBar.variableSpeed;
 		_powerModeData = GameSettings.Instance.powerModeData;
 		powerBar.variableSpeed = _powerModeData.decSpeed;
@@ -144,7 +145,7 @@ public class UIGame : UIScreen, ISetPowerMode
 	private void OnReturnObject(Transform tf)
 	{
 		BobbleObject obj = tf.GetComponent<BobbleObject>();
-		obj.onReturnToPool.RemoveListener (OnReturnObject);
+		obj.onReturnToPool.AddListener -= OnReturnObject;
 		_pool.ReturnObjectToPool(tf.gameObject);
 	}
 	public void AddPowerValue(float val)
@@ -170,7 +171,7 @@ public class UIGame : UIScreen, ISetPowerMode
 	
 	public void ShowPoints(int val, string message, Vector3? startPos = null)
 	{	
-		GameObject obj = _pool.GetObjectByIndex(0);
+		GameObject obj = _pool.GetObjectByIndex(0, false);
 		
 		BobbleObject b = obj.GetComponent<BobbleObject>();
 		
@@ -188,7 +189,7 @@ public class UIGame : UIScreen, ISetPowerMode
 		}
 		
 		b.ShowBobble(message != string.Empty ? message : "+"+val, startPosition, endPosition, Utils.PointsToBobbleFormat(val) );
-		b.onReturnToPool.AddListener(OnReturnObject);
+		b.onReturnToPool.AddListener += OnReturnObject;
 	}
 	public void OnPowerButtonClicked()
 	{

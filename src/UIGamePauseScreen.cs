@@ -14,8 +14,8 @@ public class UIGamePauseScreen : MonoBehaviour {
 	void Awake()
 	{
 		_timer = new Timer(3f);
-		_timer.tickEvent.AddListener(Ontimer);
-		_timer.updateSecondEvent.AddListener(OnUpdate);
+		_timer.tickEvent.AddListener += Ontimer;
+		_timer.updateSecondEvent.AddListener += OnUpdate;
 	}
 	
 	void OnUpdate(params object[] args)

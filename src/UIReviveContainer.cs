@@ -15,7 +15,7 @@ public class UIReviveContainer : MonoBehaviour {
 	void Start()
 	{
 		quitButton.SetActive(true);
-		AdsManager.Instance.OnVideoEnded.AddListener(OnAdEnded);
+		AdsManager.Instance.OnVideoEnded.AddListener += OnAdEnded;
 		buttonSp.SetSprite(DataManager.Data.showAds ? "ui_revive_button" : "ui_store_next");
 		Hide();
 	}

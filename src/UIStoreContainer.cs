@@ -41,8 +41,8 @@ public class UIStoreContainer : UIScreen {
 		equip = tk2dLocalization.Localize("equip");
 		equipped = tk2dLocalization.Localize("equipped");
 		locked = "Locked";
-		PlayerAnimFactory.Instance.onSkinsUpdated.AddListener(OnSkinsUpdated);
-		IAPAdapter.OnPurchaseComplete.AddListener(OnPurchaseComplete);
+		PlayerAnimFactory.Instance.onSkinsUpdated.AddListener += OnSkinsUpdated;
+		IAPAdapter.OnPurchaseComplete.AddListener += OnPurchaseComplete;
 	}
 	
 	private void OnSkinsUpdated(params object[] args)
@@ -220,7 +220,7 @@ public class UIStoreContainer : UIScreen {
 	
 	void OnDestroy()
 	{
-		PlayerAnimFactory.Instance.onSkinsUpdated.RemoveListener(OnSkinsUpdated);
-		IAPAdapter.OnPurchaseComplete.RemoveListener(OnPurchaseComplete);
+		PlayerAnimFactory.Instance.onSkinsUpdated.AddListener -= OnSkinsUpdated;
+		IAPAdapter.OnPurchaseComplete.AddListener -= OnPurchaseComplete;
 	}
 }

@@ -17,7 +17,7 @@ public class ProbValues {
     }
 }
 
-public class Utils {
+public static class Utils {
     private static Vector3 _vec3;
 
     public static void UpdateSkins() {
@@ -53,7 +53,7 @@ public class Utils {
         tf.DOScale(_vec3, time).SetEase(Ease.InCirc);
     }
 
-    public static void SetLocalX(Transform transform, float val) {
+    public static void SetLocalX(this Transform transform, float val) {
         _vec3 = transform.localPosition;
         _vec3.x = val;
         transform.localPosition = _vec3;
@@ -129,7 +129,7 @@ public class Utils {
         return DOTween.To(() => tiledSprite.dimensions, (x) => tiledSprite.dimensions = x, toDimension, time);
     }
 
-    public static Tween FadeInSprite(tk2dBaseSprite sprite, float duration, float delay = 0f, bool forceFromZero = false,
+    public static Tween FadeInSprite(this tk2dBaseSprite sprite, float duration, float delay = 0f, bool forceFromZero = false,
                                   float finalAlphaVal = 1f, Ease ease = Ease.InOutExpo) {
         if (forceFromZero) {
             Color b = sprite.color;
@@ -143,7 +143,7 @@ public class Utils {
         return DOTween.To(() => sprite.color, (x) => sprite.color = x, c, duration).SetDelay(delay).SetEase(ease);
     }
 
-    public static Tween FadeOutSprite(tk2dBaseSprite sprite, float duration, float delay = 0f,
+    public static Tween FadeOutSprite(this tk2dBaseSprite sprite, float duration, float delay = 0f,
                                    bool forceFromOne = false) {
         if (forceFromOne) {
             Color c = sprite.color;

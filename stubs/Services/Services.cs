@@ -1,0 +1,185 @@
+// Stand-ins for the game's outside services, none of which is reached here: MasterAudio (plays nothing,
+// keeps the mute flags and the sounds asked for), Chartboost (one blank interstitial), Unity Ads (never
+// ready), Unity Analytics (records the events) and Prime31's Google Play billing (every purchase unpaid).
+using System;
+using System.Collections.Generic;
+
+namespace DarkTonic.MasterAudio
+{
+	public static class MasterAudio
+	{
+		public static bool mixerMuted { get; private set; }
+		public static bool playlistsMuted { get; private set; }
+
+		/// <summary>The sounds asked for while not muted, in order.</summary>
+		public static readonly List<string> PlayedSounds = new List<string>();
+
+		public static bool PlaySoundAndForget(string sType, float volumePercentage = 1f, float? pitch = null, float delaySoundTime = 0f, string variationName = null)
+		{
+			if (mixerMuted) return false;
+			PlayedSounds.Add(sType);
+			return true;
+		}
+
+		public static void MuteEverything() { mixerMuted = playlistsMuted = true; }
+		public static void UnmuteEverything() { mixerMuted = playlistsMuted = false; }
+		public static void MuteAllPlaylists() { playlistsMuted = true; }
+	}
+}
+
+namespace ChartboostSDK
+{
+	public sealed class CBLocation
+	{
+		public static readonly CBLocation Default = new CBLocation();
+	}
+
+	public static class Chartboost
+	{
+		private static bool _autoCache;
+		private static readonly HashSet<CBLocation> _cached = new HashSet<CBLocation>();
+
+		public static event Action<CBLocation> didCloseInterstitial;
+		public static event Action<CBLocation, int> didCompleteRewardedVideo;
+
+		/// <summary>How many interstitials were shown.</summary>
+		public static int InterstitialsShown { get; private set; }
+
+		public static void setAutoCacheAds(bool autoCacheAds) { _autoCache = autoCacheAds; }
+		public static void cacheInterstitial(CBLocation location) { _cached.Add(location); }
+		public static bool hasInterstitial(CBLocation location) { return _cached.Contains(location); }
+
+		/// <summary>Shows the blank interstitial, which closes at once; auto-cache readies the next.</summary>
+		public static void showInterstitial(CBLocation location)
+		{
+			if (!_cached.Remove(location)) return;
+			InterstitialsShown++;
+			if (_autoCache) _cached.Add(location);
+			if (didCloseInterstitial != null) didCloseInterstitial(location);
+		}
+	}
+}
+
+namespace UnityEngine.Advertisements
+{
+	public enum ShowResult { Failed, Skipped, Finished }
+
+	public class ShowOptions
+	{
+		public bool pause;
+		public Action<ShowResult> resultCallback;
+	}
+
+	/// <summary>Supported, but with no video inventory: never ready.</summary>
+	public static class Advertisement
+	{
+		public enum DebugLevel { NONE, ERROR, WARNING, INFO, DEBUG }
+
+		public static DebugLevel debugLevel;
+		public static bool allowPrecache;
+		public static bool isSupported { get { return true; } }
+		public static bool isInitialized { get; private set; }
+
+		public static void Initialize(string appId, bool testMode) { isInitialized = true; }
+		public static bool isReady() { return false; }
+
+		public static void Show(string zoneId, ShowOptions options)
+		{
+			if (options != null && options.resultCallback != null) options.resultCallback(ShowResult.Failed);
+		}
+	}
+}
+
+namespace UnityEngine.UI
+{
+	/// <summary>The namespace AdsManager imports; none of its types is used.</summary>
+	internal static class UINamespace { }
+}
+
+namespace UnityEngine.Cloud.Analytics
+{
+	public static class UnityAnalytics
+	{
+		public static string projectId { get; private set; }
+
+		/// <summary>Every custom event sent, in order.</summary>
+		public static readonly List<KeyValuePair<string, IDictionary<string, object>>> Events = new List<KeyValuePair<string, IDictionary<string, object>>>();
+
+		public static void StartSDK(string appId) { projectId = appId; }
+
+		public static void CustomEvent(string customEventName, IDictionary<string, object> eventData)
+		{
+			Events.Add(new KeyValuePair<string, IDictionary<string, object>>(customEventName, eventData));
+		}
+	}
+}
+
+namespace P31RestKit
+{
+	/// <summary>The namespace some game files import; none of its types is used.</summary>
+	internal static class P31RestKitNamespace { }
+}
+
+namespace Prime31
+{
+	public static class Utils
+	{
+		public static void logObject(object obj)
+		{
+			System.Collections.IEnumerable list = obj as System.Collections.IEnumerable;
+			if (list == null || obj is string) { Console.Error.WriteLine(obj); return; }
+			foreach (object item in list) Console.Error.WriteLine(item);
+		}
+	}
+}
+
+public class GooglePurchase
+{
+	public enum GooglePurchaseState { Purchased, Canceled, Refunded }
+
+	public string productId;
+	public GooglePurchaseState purchaseState;
+}
+
+public class GoogleSkuInfo
+{
+	public string productId;
+}
+
+public class IAPProduct
+{
+	public string productId;
+
+	public override string ToString() { return "IAPProduct: " + productId; }
+}
+
+public static class GoogleIABManager
+{
+	public static event Action billingSupportedEvent;
+	public static event Action<string> billingNotSupportedEvent;
+	public static event Action<List<GooglePurchase>, List<GoogleSkuInfo>> queryInventorySucceededEvent;
+	public static event Action<string> queryInventoryFailedEvent;
+
+	internal static void RaiseBillingSupported() { if (billingSupportedEvent != null) billingSupportedEvent(); }
+}
+
+/// <summary>Prime31's cross-platform billing calls, answered here without a store: nothing is ever paid.</summary>
+public static class IAP
+{
+	/// <summary>The items the store says are owned: none. Only a test may add one.</summary>
+	public static readonly List<GooglePurchase> androidPurchasedItems = new List<GooglePurchase>();
+
+	public static void init(string androidPublicKey) { GoogleIABManager.RaiseBillingSupported(); }
+
+	public static void requestProductData(string[] iosProductIdentifiers, string[] androidSkus, Action<List<IAPProduct>> completionHandler)
+	{
+		List<IAPProduct> products = new List<IAPProduct>();
+		foreach (string sku in androidSkus) products.Add(new IAPProduct { productId = sku });
+		completionHandler(products);
+	}
+
+	public static void purchaseNonconsumableProduct(string productId, Action<bool, string> completionHandler)
+	{
+		completionHandler(false, "unpaid: " + productId);
+	}
+}
