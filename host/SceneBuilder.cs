@@ -270,7 +270,7 @@ public static class SceneBuilder
 			"Rotating arrows turn:\nswipe where they point!",
 			"Red arrows: swipe\nthe OPPOSITE way!",
 			"Power up ready!\nPress the power button!",
-			"Memorize the boss's arrows\nand swipe them back!"
+			"A boss! Memorize its arrows,\nthen swipe them back.\nTap to go on!"
 		};
 		List<GameTip> list = new List<GameTip>();
 		for (int i = 0; i < texts.Length; i++)
@@ -357,7 +357,7 @@ public static class SceneBuilder
 		dash.onColor = Color.green;
 		dash.offColor = Color.red;
 		VariationBar pushBar = Bar<VariationBar>("PushBar", tf, 200, -380);
-		pushBar.variableSpeed = 0.25f;
+		pushBar.variableSpeed = 20f;
 		DotsMeter lives = Obj("LifeMeter", tf, -200, 380).AddComponent<DotsMeter>();
 
 		GameObject revive = Obj("Revive", tf, 0, 0);

@@ -80,22 +80,20 @@ namespace DG.Tweening
 		{
 			complete = true;
 			if (onComplete != null) onComplete();
-			if (autoKill) Kill();
+			if (autoKill) DoKill(false);
 		}
 
-		public bool IsActive() { return active; }
+		internal bool isPlaying { get { return active && playing && !complete; } }
 
-		public bool IsPlaying() { return active && playing && !complete; }
-
-		public virtual void Kill(bool complete = false)
+		internal virtual void DoKill(bool complete)
 		{
 			if (!active) return;
-			if (complete) Complete();
+			if (complete) DoComplete();
 			active = false;
 		}
 
 		/// <summary>Ends at the end value, with its callbacks.</summary>
-		public void Complete()
+		internal void DoComplete()
 		{
 			if (!active || complete) return;
 			if (!started)
@@ -109,7 +107,7 @@ namespace DG.Tweening
 		}
 
 		/// <summary>Back to the start values, paused.</summary>
-		public virtual void Rewind(bool includeDelay = true)
+		internal virtual void DoRewind(bool includeDelay)
 		{
 			position = includeDelay ? 0f : delay;
 			if (started) Apply(0f);
@@ -207,17 +205,17 @@ namespace DG.Tweening
 			}
 		}
 
-		public override void Kill(bool complete = false)
+		internal override void DoKill(bool complete)
 		{
-			base.Kill(complete);
-			foreach (KeyValuePair<float, Tween> item in _items) item.Value.Kill();
+			base.DoKill(complete);
+			foreach (KeyValuePair<float, Tween> item in _items) item.Value.DoKill(false);
 		}
 
-		public override void Rewind(bool includeDelay = true)
+		internal override void DoRewind(bool includeDelay)
 		{
-			base.Rewind(includeDelay);
+			base.DoRewind(includeDelay);
 			_fired.Clear();
-			foreach (KeyValuePair<float, Tween> item in _items) item.Value.Rewind();
+			foreach (KeyValuePair<float, Tween> item in _items) item.Value.DoRewind(true);
 		}
 
 		internal bool Holds(object target)
@@ -236,7 +234,7 @@ namespace DG.Tweening
 			foreach (Tween t in DOTween.tweens.ToArray())
 			{
 				if (t.owner != null || !t.active || !t.playing || t.complete) continue;
-				if (t.target is UnityEngine.Object && (UnityEngine.Object)t.target == null) { t.Kill(); continue; }
+				if (t.target is UnityEngine.Object && (UnityEngine.Object)t.target == null) { t.DoKill(false); continue; }
 				t.Advance(t.independentUpdate ? Time.unscaledDeltaTime : Time.deltaTime);
 			}
 			DOTween.tweens.RemoveAll(t => !t.active);
@@ -291,7 +289,7 @@ namespace DG.Tweening
 		public static bool IsTweening(object target)
 		{
 			foreach (Tween t in tweens)
-				if (t.IsPlaying() && (ReferenceEquals(t.target, target) || (t is Sequence && ((Sequence)t).Holds(target)))) return true;
+				if (t.isPlaying && (ReferenceEquals(t.target, target) || (t is Sequence && ((Sequence)t).Holds(target)))) return true;
 			return false;
 		}
 
@@ -299,7 +297,7 @@ namespace DG.Tweening
 		{
 			int n = 0;
 			foreach (Tween t in tweens.ToArray())
-				if (t.active && ReferenceEquals(t.target, target)) { t.Kill(complete); n++; }
+				if (t.active && ReferenceEquals(t.target, target)) { t.DoKill(complete); n++; }
 			return n;
 		}
 
@@ -308,7 +306,7 @@ namespace DG.Tweening
 		{
 			int n = 0;
 			foreach (Tween t in tweens.ToArray())
-				if (t.owner == null && t.active && !t.complete) { t.Complete(); n++; }
+				if (t.owner == null && t.active && !t.complete) { t.DoComplete(); n++; }
 			return n;
 		}
 
@@ -327,8 +325,18 @@ namespace DG.Tweening
 		public static T SetUpdate<T>(this T t, UpdateType updateType, bool isIndependentUpdate = false) where T : Tween { t.independentUpdate = isIndependentUpdate; return t; }
 		public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
 		public static T OnPlay<T>(this T t, TweenCallback action) where T : Tween { t.onPlay = action; return t; }
-		public static T Pause<T>(this T t) where T : Tween { t.playing = false; return t; }
-		public static T Play<T>(this T t) where T : Tween { t.playing = true; return t; }
+	}
+
+	/// <summary>The controls on a tween; like the library's, they do nothing on a null tween.</summary>
+	public static class TweenExtensions
+	{
+		public static T Pause<T>(this T t) where T : Tween { if (t != null) t.playing = false; return t; }
+		public static T Play<T>(this T t) where T : Tween { if (t != null) t.playing = true; return t; }
+		public static bool IsActive(this Tween t) { return t != null && t.active; }
+		public static bool IsPlaying(this Tween t) { return t != null && t.isPlaying; }
+		public static void Kill(this Tween t, bool complete = false) { if (t != null) t.DoKill(complete); }
+		public static void Complete(this Tween t) { if (t != null) t.DoComplete(); }
+		public static void Rewind(this Tween t, bool includeDelay = true) { if (t != null) t.DoRewind(includeDelay); }
 	}
 
 	public static class ShortcutExtensions
