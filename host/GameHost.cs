@@ -146,7 +146,7 @@ public class GameHost
 				sb.Append("  sequence:");
 				foreach (BossInputIndicator ind in UnityEngine.Object.FindObjectsOfType<BossInputIndicator>())
 					if (ind.fronSprite.renderer.enabled && ind.tf.parent == Camera.main.transform)
-						sb.Append(" " + ArrowOf(ind));
+						sb.Append(" " + AskedBy(ind));
 			}
 			sb.Append("\n");
 		}
@@ -167,13 +167,12 @@ public class GameHost
 		}
 	}
 
-	/// <summary>The direction an indicator's arrow shows, read from its sprite's rotation.</summary>
-	private static string ArrowOf(BossInputIndicator ind)
+	/// <summary>The swipe an indicator asks for: the way its arrow points, the opposite way for a red one.</summary>
+	private static string AskedBy(BossInputIndicator ind)
 	{
 		int z = (int)Math.Round(ind.fronSprite.transform.localRotation.z);
-		bool red = ind.fronSprite.color == Color.red;
-		string[] normal = { "up", "left", "down", "right" };
+		string[] arrows = { "up", "left", "down", "right" };
 		int i = ((z % 360 + 360) % 360) / 90;
-		return normal[i] + (red ? " (red)" : "");
+		return ind.fronSprite.color == Color.red ? arrows[(i + 2) % 4] : arrows[i];
 	}
 }
