@@ -126,8 +126,9 @@ public class GameHost
 		StringBuilder sb = new StringBuilder();
 		GameManager gm = GameManager.Instance;
 		if (gm == null) return "no game";
-		sb.AppendFormat("state: {0}  screen: {1}{2}\n", GameManager.state, gm.uiController.screenType, Time.timeScale == 0 ? "  (paused)" : "");
-		sb.AppendFormat("points: {0}  lives: {1}  height: {2}\n", gm.pointsController.Points, gm.player.numLives, (int)gm.player.tf.localPosition.y);
+		sb.AppendFormat("state: {0}  screen: {1}{2}{3}\n", GameManager.state, gm.uiController.screenType, Time.timeScale == 0 ? "  (paused)" : "", gm.powerMode ? "  POWER MODE" : "");
+		VariationBar bar = gm.uiGame.powerBar;
+		sb.AppendFormat("points: {0}  lives: {1}  height: {2}  power bar: {3}%\n", gm.pointsController.Points, gm.player.numLives, (int)gm.player.tf.localPosition.y, (int)Math.Round(100 * bar.GetScale() / bar.maxScale));
 		sb.Append("texts:\n");
 		foreach (tk2dTextMesh t in UnityEngine.Object.FindObjectsOfType<tk2dTextMesh>())
 			if (t.text != string.Empty && Seen(t)) sb.AppendFormat("  {0}: {1}\n", t.name, t.text.Replace("\n", " / "));
@@ -173,6 +174,7 @@ public class GameHost
 		int z = (int)Math.Round(ind.fronSprite.transform.localRotation.z);
 		string[] arrows = { "up", "left", "down", "right" };
 		int i = ((z % 360 + 360) % 360) / 90;
-		return ind.fronSprite.color == Color.red ? arrows[(i + 2) % 4] : arrows[i];
+		Color c = ind.fronSprite.color;
+		return c.r > c.g ? arrows[(i + 2) % 4] : arrows[i];
 	}
 }

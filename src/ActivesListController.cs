@@ -137,10 +137,10 @@ public class ActivesListController : MonoBehaviour
 	
 	public void Clear( bool anim = false )
 	{
-		for (int i = 0; i < _activeItemsList.Count; i++)
+		foreach (OneInputEnemy item in _activeItemsList.ToArray())
 		{
-			_activeItemsList[i].Die( anim );
-			_activeItemsList[i].ShowDetectionView( false );
+			item.Die( anim );
+			item.ShowDetectionView( false );
 		}
 		
 		_activeItemsList.Clear();

@@ -425,6 +425,8 @@ public class MinionsController : MonoBehaviour, ILoadGameData, ILoadable, ISetPo
     {
         OneInputEnemy item = tf.GetComponent<OneInputEnemy>();
         item.onReturnToPool.AddListener -= OnReturnObject;
+        _activeItems.list.Remove(item);
+        _seqListController.UnregisterItemDetection(item.ID);
         _pool.ReturnObjectToPool(tf.gameObject);
     }
 

@@ -276,11 +276,9 @@ namespace UnityEngine
 		{
 			MethodInfo m = FindMethod(c.GetType(), message, args.Length);
 			if (m == null) return;
+			// As Unity does, an exception in a message is logged and the frame goes on.
 			try { m.Invoke(c, args.Length == m.GetParameters().Length ? args : new object[0]); }
-			catch (TargetInvocationException e)
-			{
-				System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-			}
+			catch (TargetInvocationException e) { Debug.LogError(e.InnerException); }
 		}
 
 		private static MethodInfo FindMethod(Type type, string name, int argc)
