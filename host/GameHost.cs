@@ -126,7 +126,7 @@ public class GameHost
 		StringBuilder sb = new StringBuilder();
 		GameManager gm = GameManager.Instance;
 		if (gm == null) return "no game";
-		sb.AppendFormat("state: {0}  screen: {1}{2}{3}\n", GameManager.state, gm.uiController.screenType, Time.timeScale == 0 ? "  (paused)" : "", gm.powerMode ? "  POWER MODE" : "");
+		sb.AppendFormat("state: {0}  screen: {1}{2}{3}\n", GameManager.state, gm.uiController.screenType, Time.timeScale == 0 ? "  (paused)" : (Time.timeScale < 1 ? "  (slow motion)" : ""), gm.powerMode ? "  POWER MODE" : "");
 		VariationBar bar = gm.uiGame.powerBar;
 		sb.AppendFormat("points: {0}  lives: {1}  height: {2}  power bar: {3}%\n", gm.pointsController.Points, gm.player.numLives, (int)gm.player.tf.localPosition.y, (int)Math.Round(100 * bar.GetScale() / bar.maxScale));
 		sb.Append("texts:\n");
@@ -151,8 +151,19 @@ public class GameHost
 			}
 			sb.Append("\n");
 		}
+		// The enemies the game listens to come first, in the order it checks swipes against them.
+		List<OneInputEnemy> enemies = new List<OneInputEnemy>();
+		foreach (SeqData d in mc.GetComponent<SequenceListController>().sequenceList)
+		{
+			OneInputEnemy e = mc.activesListController.GetActiveByID(d.ID);
+			if (e != null && !enemies.Contains(e)) enemies.Add(e);
+		}
+		int inReach = enemies.Count;
 		foreach (OneInputEnemy e in mc.activesListController.list)
-			sb.AppendFormat("enemy {0}: swipe {1}, {2} above\n", e.GetType().Name, e is BossMinionEnemy ? "?" : Name(e.type), (int)(e.tf.localPosition.y - gm.player.tf.localPosition.y));
+			if (!enemies.Contains(e)) enemies.Add(e);
+		for (int i = 0; i < enemies.Count; i++)
+			sb.AppendFormat("enemy {0}: swipe {1}, {2} above{3}\n", enemies[i].GetType().Name, enemies[i] is BossMinionEnemy ? "?" : Name(enemies[i].type),
+				(int)(enemies[i].tf.localPosition.y - gm.player.tf.localPosition.y), i < inReach ? " (in reach)" : "");
 		return sb.ToString();
 	}
 

@@ -219,7 +219,7 @@ public static class SceneBuilder
 		trail.speedMult = 0.01f;
 		trail.elasticity = 0.5f;
 		GameObject wave = Sprite("PowerWave", tf, 0, 0);
-		wave.AddComponent<CircleCollider2D>().radius = 40f;
+		wave.AddComponent<CircleCollider2D>().radius = 60f;
 		wave.AddComponent<Rigidbody2D>();
 		RadialBlast blast = wave.AddComponent<RadialBlast>();
 		blast.finalScale = 10f;

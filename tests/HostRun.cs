@@ -58,48 +58,64 @@ public sealed class HostRun : IDisposable
 		return int.Parse(Regex.Match(show, label + @": (-?\d+)").Groups[1].Value);
 	}
 
-	public static List<Tuple<string, string, int>> Enemies(string show)
+	/// <summary>The enemies `show` lists: kind, the swipe asked for, distance above the player, and whether the game
+	/// listens to it yet (those come first, in the order the game checks swipes against them).</summary>
+	public static List<Tuple<string, string, int, bool>> Enemies(string show)
 	{
-		List<Tuple<string, string, int>> list = new List<Tuple<string, string, int>>();
-		foreach (Match m in Regex.Matches(show, @"enemy (\w+): swipe (\S+), (-?\d+) above"))
-			list.Add(Tuple.Create(m.Groups[1].Value, m.Groups[2].Value, int.Parse(m.Groups[3].Value)));
+		List<Tuple<string, string, int, bool>> list = new List<Tuple<string, string, int, bool>>();
+		foreach (Match m in Regex.Matches(show, @"enemy (\w+): swipe (\S+), (-?\d+) above( \(in reach\))?"))
+			list.Add(Tuple.Create(m.Groups[1].Value, m.Groups[2].Value, int.Parse(m.Groups[3].Value), m.Groups[4].Success));
 		return list;
 	}
 
-	/// <summary>Waits until an enemy of that kind (any, when null) is within reach; returns the show then, or null.</summary>
-	public string WaitForEnemy(string kind = null, int within = 300, float maxSeconds = 30)
+	/// <summary>The enemy the next swipe is checked against, or null.</summary>
+	public static Tuple<string, string, int, bool> Next(string show)
+	{
+		return Enemies(show).Find(e => e.Item4);
+	}
+
+	/// <summary>Waits until an enemy is in reach; returns the show then, or null.</summary>
+	public string WaitForEnemy(float maxSeconds = 30)
 	{
 		for (float t = 0; t < maxSeconds; t += 0.1f)
 		{
 			string s = Show();
-			foreach (var e in Enemies(s))
-				if ((kind == null || e.Item1 == kind) && e.Item3 <= within) return s;
+			if (Next(s) != null) return s;
 			Do("wait 0.1");
 		}
 		return null;
 	}
 
-	/// <summary>Swipes every enemy in reach the way it asks, and dismisses tips, for that long.</summary>
-	public string Fight(float seconds, bool pressPower = true)
+	/// <summary>Swipes every enemy in reach the way it asks (a boss's hidden bullets in the order of the sequence it
+	/// showed), dismisses tips and presses the power button while no boss is out, until the run ends, stop says so
+	/// or the time is up.</summary>
+	public string Fight(float seconds, bool pressPower = true, Func<string, bool> stop = null)
 	{
 		string s = Show();
+		string[] sequence = new string[0];
+		int next = 0;
 		for (float t = 0; t < seconds; )
 		{
 			s = Show();
-			if (!s.Contains("state: IN_GAME")) return s;
-			if (pressPower && Regex.IsMatch(s, @"buttons:.* PowerButton"))
+			if (!s.Contains("state: IN_GAME") || (stop != null && stop(s))) return s;
+			Match seq = Regex.Match(s, @"sequence: (.*)");
+			if (seq.Success)
+			{
+				sequence = seq.Groups[1].Value.Trim().Split(' ');
+				next = 0;
+			}
+			if (pressPower && Regex.IsMatch(s, @"buttons:.* PowerButton") && !Regex.IsMatch(s, @"(Boss|Nemesis): "))
 			{
 				Do("press PowerButton", "wait 0.2");
 				t += 0.2f;
 				continue;
 			}
-			Tuple<string, string, int> nearest = null;
-			foreach (var e in Enemies(s))
-				if (e.Item3 <= 300 && e.Item2 != "?" && (nearest == null || e.Item3 < nearest.Item3)) nearest = e;
+			var nearest = Next(s);
 			if (nearest != null)
 			{
+				string way = nearest.Item2 != "?" ? nearest.Item2 : (next < sequence.Length ? sequence[next++] : "up");
 				float w = s.Contains("(paused)") ? 0.6f : 0.1f;
-				Do("swipe " + nearest.Item2, "wait " + w.ToString(System.Globalization.CultureInfo.InvariantCulture));
+				Do("swipe " + way, "wait " + w.ToString(System.Globalization.CultureInfo.InvariantCulture));
 				t += w;
 			}
 			else
@@ -110,6 +126,20 @@ public sealed class HostRun : IDisposable
 			}
 		}
 		return Show();
+	}
+
+	/// <summary>A save as the game writes it, with no tips left to show: these stats (enough to unlock every skin
+	/// by default), this skin equipped, and the basic skin's XP.</summary>
+	public static string SaveFile(int skin, int highScore = 10000, int kills = 100, int bossKills = 1, int powerUses = 3, int basicXp = 0)
+	{
+		string skins = "<achievementsData><SkinAchievementSaveData><ID>TS_basicSkin</ID><Progress>0</Progress><Hidden>false</Hidden><level>"
+			+ LevelHelper.GetLevelByXP(basicXp) + "</level><xp>" + basicXp + "</xp></SkinAchievementSaveData></achievementsData>";
+		string xml = "<?xml version=\"1.0\" encoding=\"utf-16\"?><SaveData><highScore>" + highScore + "</highScore><numKills>" + kills
+			+ "</numKills><numBossKills>" + bossKills + "</numBossKills><powerModeUsed>" + powerUses + "</powerModeUsed><currentSkin>" + skin
+			+ "</currentSkin><showAds>true</showAds>" + skins + "<bossIDsKilled><int>0</int></bossIDsKilled></SaveData>";
+		string path = NewPrefs();
+		File.WriteAllText(path, System.Text.Json.JsonSerializer.Serialize(new Dictionary<string, string> { { "ScoreData", xml } }));
+		return path;
 	}
 
 	/// <summary>Types quit and waits for the host to save and end.</summary>
@@ -125,6 +155,7 @@ public sealed class HostRun : IDisposable
 	{
 		try { Quit(); }
 		catch (IOException) { }
+		File.WriteAllText(Prefs + ".log", Log.ToString());
 		_process.Dispose();
 	}
 }

@@ -21,7 +21,7 @@ public class PlayTests
 	{
 		string s = game.WaitForEnemy();
 		Assert.NotNull(s);
-		var enemy = HostRun.Enemies(s).Find(e => e.Item3 <= 300);
+		var enemy = HostRun.Next(s);
 		string way = right ? enemy.Item2 : Opposite[enemy.Item2];
 		game.Do("swipe " + way, "wait 0.7");
 		return s;
@@ -70,7 +70,7 @@ public class PlayTests
 			string enemyTip = game.WaitForEnemy();
 			Assert.Contains("TipText1: Swipe the way", enemyTip);
 			Assert.Contains("(paused)", enemyTip);
-			var enemy = HostRun.Enemies(enemyTip).Find(e => e.Item3 <= 300);
+			var enemy = HostRun.Next(enemyTip);
 			Assert.Contains("(paused)", game.Do("swipe " + Opposite[enemy.Item2], "wait 1", "show"));
 			string after = game.Do("swipe " + enemy.Item2, "wait 0.7", "show");
 			Assert.DoesNotContain("(paused)", after);
@@ -123,7 +123,7 @@ public class PlayTests
 		{
 			StartRun(game);
 			string before = game.Show();
-			Assert.Empty(HostRun.Enemies(before).FindAll(e => e.Item3 <= 300));
+			Assert.Null(HostRun.Next(before));
 			string nothing = game.Do("swipe left", "wait 0.5", "show");
 			Assert.Contains("lives: 1", nothing);
 			Assert.DoesNotContain("Bobble: +50", nothing);

@@ -1,0 +1,151 @@
+using System.IO;
+using System.Text.RegularExpressions;
+using Xunit;
+
+/// <summary>Jobs 10, 11, 13 and 14: power mode, bosses, the skins' abilities and levels, played through the host.</summary>
+public class PowerAndBossTests
+{
+	private static int Saved(string prefs, string field)
+	{
+		using (System.Text.Json.JsonDocument doc = System.Text.Json.JsonDocument.Parse(File.ReadAllText(prefs)))
+			return int.Parse(Regex.Match(doc.RootElement.GetProperty("ScoreData").GetString(), "<" + field + @">(\d+)<").Groups[1].Value);
+	}
+
+	private static bool PowerButtonShown(string s) { return Regex.IsMatch(s, @"buttons:.* PowerButton"); }
+
+	[Fact]
+	public void PowerModeClearsEnemiesOnItsOwnAndSpeedsUpUntilTheBarDrains()
+	{
+		using (HostRun game = new HostRun())
+		{
+			game.Do("press Play", "wait 1", "tap", "wait 0.6");
+			string ready = game.Fight(90, false, PowerButtonShown);
+			Assert.Contains("power bar: 100%", ready);
+			Assert.Contains("TipText4: Power up ready!", ready);
+			string power = game.Do("press PowerButton", "wait 0.6", "show");
+			Assert.Contains("POWER MODE", power);
+			string later = game.Do("wait 1", "show");
+			Assert.True(HostRun.Number(later, "height") - HostRun.Number(power, "height") > 700);
+			Assert.True(HostRun.Number(later, "points") > HostRun.Number(power, "points"));
+			Assert.Null(HostRun.Next(later));
+			Assert.True(HostRun.Number(later, "power bar") < HostRun.Number(power, "power bar"));
+			string over = game.Do("wait 4", "show");
+			Assert.DoesNotContain("POWER MODE", over);
+			Assert.Contains("state: IN_GAME", over);
+			game.Quit();
+			Assert.Equal(1, Saved(game.Prefs, "powerModeUsed"));
+		}
+	}
+
+	[Fact]
+	public void SwipingTheBossSequenceRightLetsThePlayerStrikeItDead()
+	{
+		using (HostRun game = new HostRun(HostRun.SaveFile(0)))
+		{
+			game.Do("press Play", "wait 1");
+			string end = game.Fight(120, true, s => s.Contains("Well done!") || s.Contains("Excellent!"));
+			Assert.Matches("(Boss|Nemesis): ACTIVE  sequence: (up|down|left|right)", game.Log.ToString());
+			Assert.Matches("TextBoxGameUI: (Well done!|Excellent!)", end);
+			game.Quit();
+			Assert.Equal(2, Saved(game.Prefs, "numBossKills"));
+		}
+	}
+
+	[Fact]
+	public void DashAbilityTriplesDashPoints()
+	{
+		using (HostRun game = new HostRun(HostRun.SaveFile(1)))
+			Assert.Contains("Bobble: +6", game.Do("press Play", "wait 1", "tap", "wait 0.3", "show"));
+	}
+
+	[Fact]
+	public void ExtraLifeAbilitySurvivesTheFirstHit()
+	{
+		using (HostRun game = new HostRun(HostRun.SaveFile(6)))
+		{
+			Assert.Contains("lives: 2", game.Do("press Play", "wait 1", "show"));
+			string s = game.WaitForEnemy();
+			string way = HostRun.Next(s).Item2;
+			string hit = game.Do("swipe " + (way == "up" ? "down" : "up"), "wait 0.5", "show");
+			Assert.Contains("lives: 1", hit);
+			Assert.DoesNotContain("Game Over", hit);
+		}
+	}
+
+	[Fact]
+	public void FasterPowerModeAbilityFillsTheBarQuicker()
+	{
+		foreach (int skin in new[] { 0, 2 })
+			using (HostRun game = new HostRun(HostRun.SaveFile(skin)))
+			{
+				game.Do("press Play", "wait 1");
+				string s = game.WaitForEnemy();
+				string after = game.Do("swipe " + HostRun.Next(s).Item2, "show");
+				Assert.Equal(skin == 0 ? 9 : 12, HostRun.Number(after, "power bar"));
+			}
+	}
+
+	[Fact]
+	public void WideAttackAbilityReachesFartherEnemies()
+	{
+		using (HostRun game = new HostRun(HostRun.SaveFile(7)))
+		{
+			game.Do("press Play", "wait 1");
+			var far = HostRun.Next(game.WaitForEnemy());
+			Assert.True(far.Item3 > 400);
+			Assert.Contains("Bobble: +", game.Do("swipe " + far.Item2, "show"));
+		}
+	}
+
+	[Fact]
+	public void PowerPushHeldDownSendsAWaveThatDestroysNearEnemies()
+	{
+		using (HostRun game = new HostRun(HostRun.SaveFile(4)))
+		{
+			game.Do("press Play", "wait 1");
+			Assert.NotNull(game.WaitForEnemy());
+			string after = game.Do("hold 1", "wait 0.3", "show");
+			Assert.Empty(HostRun.Enemies(after).FindAll(e => e.Item3 <= 400));
+			Assert.Contains("lives: 1", after);
+		}
+	}
+
+	[Fact]
+	public void EasyBossAbilityShowsOneArrowSequences()
+	{
+		using (HostRun game = new HostRun(HostRun.SaveFile(3)))
+		{
+			game.Do("press Play", "wait 1");
+			string s = game.Fight(60, true, x => x.Contains("sequence:"));
+			Assert.Matches(@"sequence: (up|down|left|right)\n", s);
+		}
+	}
+
+	[Fact]
+	public void RedSlowMotionAbilitySlowsTimeNearRedEnemies()
+	{
+		using (HostRun game = new HostRun(HostRun.SaveFile(9)))
+		{
+			game.Do("press Play", "wait 1");
+			string s = game.Fight(60, true, x => HostRun.Enemies(x).Exists(e => e.Item1 == "SpecialEnemy" && e.Item4));
+			Assert.Contains("(slow motion)", s);
+		}
+	}
+
+	[Fact]
+	public void KillsLevelTheSkinUpAtTheEndOfTheRunAndTheLevelAddsABonus()
+	{
+		using (HostRun game = new HostRun(HostRun.SaveFile(0, basicXp: 28)))
+		{
+			game.Do("press Play", "wait 1");
+			game.Fight(12);
+			string s = game.WaitForEnemy();
+			string way = HostRun.Next(s).Item2;
+			game.Do("swipe " + (way == "up" ? "down" : "up"), "wait 1", "press EndGame");
+			string end = string.Empty;
+			for (int i = 0; i < 8; i++) end += game.Do("wait 0.4", "show");
+			Assert.Contains("MessageText: Character Level Up!", end);
+			Assert.Matches(@"LevelValue: Level bonus \+[1-9]", end);
+		}
+	}
+}
