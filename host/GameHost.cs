@@ -8,6 +8,9 @@ using UnityEngine;
 
 public class GameHost
 {
+	/// <summary>A 2D Toolkit inline colour code: it colours the text, it is not shown.</summary>
+	private static readonly System.Text.RegularExpressions.Regex InlineColour = new System.Text.RegularExpressions.Regex(@"\^C[0-9a-fA-F]{8}");
+
 	private static readonly Vector2 Centre = new Vector2(Screen.width / 2f, Screen.height / 2f);
 
 	public bool Quit { get { return Engine.quitRequested; } }
@@ -131,7 +134,7 @@ public class GameHost
 		sb.AppendFormat("points: {0}  lives: {1}  height: {2}  power bar: {3}%\n", gm.pointsController.Points, gm.player.numLives, (int)gm.player.tf.localPosition.y, (int)Math.Round(100 * bar.GetScale() / bar.maxScale));
 		sb.Append("texts:\n");
 		foreach (tk2dTextMesh t in UnityEngine.Object.FindObjectsOfType<tk2dTextMesh>())
-			if (t.text != string.Empty && Seen(t)) sb.AppendFormat("  {0}: {1}\n", t.name, t.text.Replace("\n", " / "));
+			if (t.text != string.Empty && Seen(t)) sb.AppendFormat("  {0}: {1}\n", t.name, InlineColour.Replace(t.text, string.Empty).Replace("\n", " / "));
 		sb.Append("buttons:");
 		foreach (tk2dUIItem b in SceneBuilder.Buttons)
 			if (b != null && Seen(b)) sb.Append(" " + b.name);

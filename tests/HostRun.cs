@@ -13,6 +13,9 @@ public sealed class HostRun : IDisposable
 	public readonly string Prefs;
 	public readonly StringBuilder Log = new StringBuilder();
 
+	/// <summary>What the host wrote to stderr: the engine's log and the analytics stand-in's events.</summary>
+	public readonly StringBuilder Errors = new StringBuilder();
+
 	public HostRun(string prefs = null, int seed = 7)
 	{
 		Prefs = prefs ?? NewPrefs();
@@ -24,7 +27,7 @@ public sealed class HostRun : IDisposable
 			UseShellExecute = false
 		};
 		_process = Process.Start(info);
-		_process.ErrorDataReceived += (s, e) => { };
+		_process.ErrorDataReceived += (s, e) => { lock (Errors) Errors.AppendLine(e.Data); };
 		_process.BeginErrorReadLine();
 	}
 
@@ -52,6 +55,8 @@ public sealed class HostRun : IDisposable
 	}
 
 	public string Show() { return Do("show"); }
+
+	public string ErrorText { get { lock (Errors) return Errors.ToString(); } }
 
 	public static int Number(string show, string label)
 	{
@@ -149,6 +154,7 @@ public sealed class HostRun : IDisposable
 		_process.StandardInput.WriteLine("quit");
 		_process.StandardInput.Close();
 		if (!_process.WaitForExit(20000)) _process.Kill();
+		_process.WaitForExit();
 	}
 
 	public void Dispose()

@@ -54,6 +54,7 @@ namespace ChartboostSDK
 		{
 			if (!_cached.Remove(location)) return;
 			InterstitialsShown++;
+			Console.WriteLine("Chartboost: interstitial shown");
 			if (_autoCache) _cached.Add(location);
 			if (didCloseInterstitial != null) didCloseInterstitial(location);
 		}
@@ -110,6 +111,7 @@ namespace UnityEngine.Cloud.Analytics
 		public static void CustomEvent(string customEventName, IDictionary<string, object> eventData)
 		{
 			Events.Add(new KeyValuePair<string, IDictionary<string, object>>(customEventName, eventData));
+			Console.Error.WriteLine("Analytics: " + customEventName + " " + string.Join(", ", eventData));
 		}
 	}
 }
