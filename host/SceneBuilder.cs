@@ -78,7 +78,7 @@ public static class SceneBuilder
 		cam.tag = "MainCamera";
 		cam.AddComponent<Camera>();
 		cam.AddComponent<tk2dCamera>();
-		cam.AddComponent<ShakeIt>();
+		cam.AddComponent<ShakeIt>().forcePosOnFinish = true;
 		SimpleCameraFollow follow = cam.AddComponent<SimpleCameraFollow>();
 		follow.target = player.transform;
 		follow.offset = new Vector2(0, 250);
@@ -96,7 +96,11 @@ public static class SceneBuilder
 
 		Sprite("Flash", view, 0, 0, 5).AddComponent<FlashEffect>();
 		Sprite("Background_power", view, 0, 0, 6);
-		Sprite("Foreground_power", view, 0, -300, 4).AddComponent<ShakeIt>();
+		ShakeIt powerShake = Sprite("Foreground_power", view, 0, -300, 4).AddComponent<ShakeIt>();
+		powerShake.amplitude = 4f;
+		powerShake.frequency = 40f;
+		powerShake.totalTime = 10f;
+		powerShake.forcePosOnFinish = true;
 		PowerModeEffect powerEffect = Obj("PowerEffect", view).AddComponent<PowerModeEffect>();
 		powerEffect.lines = Sprite("PowerLines", view, 0, 0, 5);
 

@@ -64,7 +64,7 @@ namespace DG.Tweening
 			{
 				started = true;
 				Begin();
-				if (onPlay != null) onPlay();
+				Call(onPlay);
 			}
 			float local = p - delay;
 			if (duration <= 0 || (loops >= 0 && local >= duration * Math.Max(loops, 1)))
@@ -79,8 +79,16 @@ namespace DG.Tweening
 		private void Finish()
 		{
 			complete = true;
-			if (onComplete != null) onComplete();
+			Call(onComplete);
 			if (autoKill) DoKill(false);
+		}
+
+		/// <summary>As the library does in safe mode, an error in a callback is logged and the tweens go on.</summary>
+		internal static void Call(TweenCallback callback)
+		{
+			if (callback == null) return;
+			try { callback(); }
+			catch (Exception e) { Debug.LogWarning(e); }
 		}
 
 		internal bool isPlaying { get { return active && playing && !complete; } }
@@ -100,7 +108,7 @@ namespace DG.Tweening
 			{
 				started = true;
 				Begin();
-				if (onPlay != null) onPlay();
+				Call(onPlay);
 			}
 			Apply(1f);
 			Finish();
@@ -201,7 +209,7 @@ namespace DG.Tweening
 				if (!active) return;
 				Tween tween = d.Value as Tween;
 				if (tween != null) tween.GotoTime(local - d.Key);
-				else if (_fired.Add((TweenCallback)d.Value)) ((TweenCallback)d.Value)();
+				else if (_fired.Add((TweenCallback)d.Value)) Call((TweenCallback)d.Value);
 			}
 		}
 
@@ -238,6 +246,13 @@ namespace DG.Tweening
 				t.Advance(t.independentUpdate ? Time.unscaledDeltaTime : Time.deltaTime);
 			}
 			DOTween.tweens.RemoveAll(t => !t.active);
+		}
+
+		/// <summary>The tweens go with the component that runs them.</summary>
+		private void OnDestroy()
+		{
+			foreach (Tween t in DOTween.tweens) t.DoKill(false);
+			DOTween.tweens.Clear();
 		}
 	}
 

@@ -56,6 +56,21 @@ namespace UnityEngine
 
 		internal static void RequestLoad(int level) { _pendingLevel = level; }
 
+		/// <summary>Destroys every object, kept ones too, and drops pending work: the program starting afresh.</summary>
+		public static void Reset()
+		{
+			foreach (GameObject go in sceneObjects.ToArray())
+				if (go.transform.parent == null && !go.destroyed) DestroyNow(go);
+			invokes.Clear();
+			_coroutines.Clear();
+			_destroys.Clear();
+			_loadQueue.Clear();
+			_touching.Clear();
+			_pendingLevel = -1;
+			quitRequested = false;
+			Time.timeScale = 1f;
+		}
+
 		/// <summary>One frame of 1/60 s: Starts, FixedUpdate, Update, invokes and coroutines, LateUpdate, triggers, visibility, destroys, a pending load.</summary>
 		public static void Frame()
 		{

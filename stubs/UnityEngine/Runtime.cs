@@ -49,6 +49,9 @@ namespace UnityEngine
 		public static void SetMouseUp(Vector2 pos) { mousePosition = pos; _up = true; _held = false; }
 		public static void SetEscapeDown() { _escape = true; }
 
+		/// <summary>Moves the pointer while the button is held: a drag.</summary>
+		public static void SetMousePosition(Vector2 pos) { mousePosition = pos; }
+
 		internal static void EndFrame() { _down = _up = _escape = false; }
 
 		public static bool GetMouseButtonDown(int button) { return button == 0 && _down; }

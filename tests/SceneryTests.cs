@@ -1,0 +1,284 @@
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Job 22 and 23: the scenery, effects, developer displays and settings.</summary>
+[Collection("Engine")]
+public class SceneryTests
+{
+	[Fact]
+	public void BackgroundTakesANewSkinEachTimeAndWeatherLowersTheMoon()
+	{
+		EngineScene.Fresh();
+		GameObject go = new GameObject("Background");
+		BackgroundController bg = go.AddComponent<BackgroundController>();
+		bg.enabled = false;
+		bg.backgroundBaseNames = new[] { "skin1", "skin2" };
+		bg.frontSprite = EngineScene.Sprite("Front", go.transform).GetComponent<tk2dSprite>();
+		bg.midSprite = EngineScene.Sprite("Mid", go.transform).GetComponent<tk2dSprite>();
+		bg.backSprite = EngineScene.Sprite("Back", go.transform).GetComponent<tk2dSprite>();
+		bg.skySprite = EngineScene.Sprite("Sky", go.transform).GetComponent<tk2dSprite>();
+		bg.moon = new GameObject("Moon").transform;
+		ParticleSystem rain = new GameObject("Rain").AddComponent<ParticleSystem>();
+		bg.weatherList = new[] { new WeatherSkin { skinName = "clear" }, new WeatherSkin { skinName = "rain", weatherPS = rain } };
+		string previous = null;
+		for (int i = 0; i < 6; i++)
+		{
+			bg.SetNewBackground();
+			string front = bg.frontSprite.spriteName;
+			Assert.Matches("^skin[12]_front$", front);
+			Assert.NotEqual(previous, front);
+			previous = front;
+			bool raining = bg.skySprite.spriteName == "rain";
+			Assert.Equal(raining ? 14f : 55f, bg.moon.localPosition.y);
+			if (raining) Assert.True(rain.isPlaying && rain.gameObject.activeSelf);
+		}
+		bg.backgroundBaseNames = new[] { "skin3" };
+		for (int i = 0; i < 4; i++)
+		{
+			bg.SetNewBackground();
+			Assert.Equal("clear", bg.skySprite.spriteName);
+		}
+	}
+
+	[Fact]
+	public void SkyTilesStackUpInShadesOfOneColourAndTheBackgroundTakesOne()
+	{
+		EngineScene.Fresh();
+		tk2dSprite far = EngineScene.Sprite("Far").GetComponent<tk2dSprite>();
+		far.gameObject.tag = "Background";
+		far.color = new Color(1, 1, 1, 0.5f);
+		GameObject sky = new GameObject("Sky");
+		sky.SetActive(false);
+		EngineScene.Sprite("Child", sky.transform);
+		ColorTileGenerator tiles = sky.AddComponent<ColorTileGenerator>();
+		tiles.colors = new[] { new Color(0.2f, 0.3f, 0.6f) };
+		tiles.colorVRange = new Vector2(0.2f, 0.8f);
+		sky.AddComponent<SkyController>();
+		sky.SetActive(true);
+		EngineScene.Frames(1);
+		Assert.Equal(15, sky.transform.childCount);
+		Assert.Equal(-480f, sky.transform.GetChild(0).localPosition.y);
+		Assert.Equal(-480f + 14 * 56, sky.transform.GetChild(14).localPosition.y);
+		Assert.Equal(0.8f, HSLColor.FromRGBA(tiles.activeColors[0]).l, 3);
+		Assert.True(HSLColor.FromRGBA(tiles.activeColors[14]).l < HSLColor.FromRGBA(tiles.activeColors[0]).l);
+		Color expected = tiles.activeColors[5];
+		Assert.Equal(new Color(expected.r, expected.g, expected.b, 0.5f), far.color);
+	}
+
+	[Fact]
+	public void TowerTilesLeftBelowAreStackedOnTopAsTheCameraClimbs()
+	{
+		Camera cam = EngineScene.Fresh();
+		GameObject tower = new GameObject("Tower");
+		for (int i = 0; i < 4; i++) EngineScene.Sprite("Tile" + i, tower.transform, 0, i * 512).GetComponent<tk2dSprite>().scale = new Vector3(1, 8, 1);
+		tower.AddComponent<VerticalTileGenerator>();
+		cam.transform.localPosition = new Vector3(0, 2000, -10);
+		EngineScene.Frames(1);
+		List<float> ys = new List<float>();
+		foreach (Transform t in tower.transform) ys.Add(t.localPosition.y);
+		ys.Sort();
+		Assert.Equal(new[] { 1024f, 1536f, 2048f, 2560f }, ys);
+	}
+
+	[Fact]
+	public void CloudsFillTheViewAndThoseLeftBelowComeBackAboveWithANewLook()
+	{
+		Camera cam = EngineScene.Fresh();
+		GameObject cloud = EngineScene.Prefab("Cloud", go =>
+		{
+			go.AddComponent<tk2dSprite>();
+			go.AddComponent<ChangeAlphaOnEnable>();
+			go.AddComponent<HoverBehavior>().hoverRadius = 2f;
+		});
+		GameObject area = new GameObject("Clouds");
+		area.SetActive(false);
+		ObjectPool pool = area.AddComponent<ObjectPool>();
+		pool.objectPrefabs = new[] { cloud };
+		pool.amountToBuffer = new[] { 3 };
+		area.AddComponent<AreaGenerator>().startChildOnScreen = 4;
+		area.SetActive(true);
+		EngineScene.Frames(1);
+		List<tk2dSprite> clouds = new List<tk2dSprite>(Object.FindObjectsOfType<tk2dSprite>());
+		Assert.Equal(4, clouds.Count);
+		Assert.All(clouds, c => Assert.InRange(c.transform.localPosition.y, -490f, 490f));
+		Vector3 before = clouds[0].transform.localPosition;
+		EngineScene.Frames(30);
+		Assert.NotEqual(before, clouds[0].transform.localPosition);
+		cam.transform.localPosition = new Vector3(0, 3000, -10);
+		EngineScene.Frames(2);
+		clouds = new List<tk2dSprite>(Object.FindObjectsOfType<tk2dSprite>());
+		Assert.Equal(4, clouds.Count);
+		Assert.All(clouds, c => Assert.InRange(c.transform.localPosition.y, 3470f, 3890f));
+		Assert.Contains(clouds, c => c.color.a < 1f);
+	}
+
+	[Fact]
+	public void ParallaxLayersFollowTheCameraByTheirDepthAndStartRelativePosSitsAtTheViewEdge()
+	{
+		Camera cam = EngineScene.Fresh();
+		GameObject layer = new GameObject("Layer");
+		layer.transform.localPosition = new Vector3(0, 0, 90);
+		layer.AddComponent<ParallaxMovement>();
+		EngineScene.Frames(1);
+		cam.transform.localPosition = new Vector3(50, 100, -10);
+		EngineScene.Frames(1);
+		Assert.Equal(new Vector3(5, 10, 90), layer.transform.localPosition);
+		GameObject top = new GameObject("Top");
+		top.SetActive(false);
+		top.AddComponent<StartRelativePos>().y_var = -40f;
+		top.SetActive(true);
+		Assert.Equal(100 + 480 - 40, top.transform.localPosition.y);
+	}
+
+	[Fact]
+	public void MoveBackgroundScrollsItsTexture()
+	{
+		EngineScene.Fresh();
+		MoveBackground scroll = EngineScene.Sprite("Sky").AddComponent<MoveBackground>();
+		scroll.speed = 0.5f;
+		EngineScene.Frames(60);
+		Assert.Equal(0.5f, scroll.GetComponent<Renderer>().material.GetTextureOffset("_MainTex").y, 2);
+	}
+
+	[Fact]
+	public void TrailClonesFollowOnlyWhileEnabledAndLagBehindAMove()
+	{
+		EngineScene.Fresh();
+		GameObject trailPrefab = EngineScene.Prefab("Trail", go => go.AddComponent<tk2dSprite>());
+		GameObject player = EngineScene.Sprite("Player");
+		player.SetActive(false);
+		tk2dCloneTrailController trail = player.AddComponent<tk2dCloneTrailController>();
+		trail.childPrefab = trailPrefab;
+		trail.numTrails = 3;
+		trail.speedMult = 0.01f;
+		trail.elasticity = 1f;
+		player.SetActive(true);
+		Assert.Equal(3, player.transform.childCount);
+		trail.enabled = false;
+		Assert.All(player.GetComponentsInChildren<tk2dSprite>(), s => Assert.Same(player, s.gameObject));
+		trail.enabled = true;
+		player.transform.localPosition = new Vector3(0, 60, 0);
+		EngineScene.Frames(1);
+		Assert.Equal(4, player.GetComponentsInChildren<tk2dSprite>().Length);
+		Assert.Equal(2 * 3600 * 0.01f, player.transform.GetChild(2).localPosition.x, 1);
+		Assert.Equal(1f / 3f, player.transform.GetChild(2).GetComponent<tk2dSprite>().color.a, 3);
+	}
+
+	[Fact]
+	public void HitFlashAndShakeEffectsShowThenSettle()
+	{
+		Camera cam = EngineScene.Fresh();
+		HitEffect hit = EngineScene.Sprite("Blood").AddComponent<HitEffect>();
+		hit.Show();
+		EngineScene.Frames(30);
+		Assert.True(hit.gameObject.activeSelf);
+		EngineScene.Frames(40);
+		Assert.False(hit.gameObject.activeSelf);
+
+		FlashEffect flash = EngineScene.Sprite("Flash").AddComponent<FlashEffect>();
+		Renderer flashRenderer = flash.GetComponent<Renderer>();
+		flash.Show();
+		Assert.True(flashRenderer.enabled);
+		EngineScene.Frames(10);
+		Assert.True(flash.GetComponent<tk2dSprite>().color.a < 1f);
+		EngineScene.Frames(20);
+		Assert.False(flashRenderer.enabled);
+
+		ShakeIt shake = cam.gameObject.AddComponent<ShakeIt>();
+		shake.forcePosOnFinish = true;
+		EngineScene.Frames(1);
+		shake.StartShaking(0.5f, 40f, 8f, eShakeAxis.X_AXIS);
+		float furthest = 0;
+		for (int i = 0; i < 30; i++)
+		{
+			EngineScene.Frames(1);
+			furthest = Mathf.Max(furthest, Mathf.Abs(cam.transform.position.x));
+		}
+		Assert.InRange(furthest, 4f, 8f);
+		EngineScene.Frames(60);
+		Assert.InRange(cam.transform.position.x, -0.4f, 0.4f);
+	}
+
+	[Fact]
+	public void FpsCounterShowsTheFrameRate()
+	{
+		EngineScene.Fresh();
+		GameObject fps = new GameObject("FPS");
+		fps.AddComponent(typeof(GameHost).Assembly.GetType("FPSCounter"));
+		tk2dTextMesh label = fps.GetComponent<tk2dTextMesh>();
+		EngineScene.Frames(61);
+		Assert.Matches("^FPS: (60|64)$", label.text);
+	}
+
+	/// <summary>The whole game in this process, with the designer's settings changed and the scene built again.</summary>
+	private static GameHost GameWith(System.Action<LevelSettings> settings)
+	{
+		Engine.Reset();
+		GameManager.state = eGameState.MENU;
+		GameHost host = new GameHost(HostRun.SaveFile(0), 7);
+		settings(GameSettings.Instance.level);
+		host.Run("press Store");
+		host.Run("wait 1");
+		host.Run("key escape");
+		host.Run("wait 1");
+		return host;
+	}
+
+	[Fact]
+	public void InputDisplayLightsTheLastInput()
+	{
+		GameHost host = GameWith(level => { });
+		Transform display = GameObject.Find("InputDisplay").transform;
+		host.Run("press Play");
+		host.Run("wait 1");
+		host.Run("swipe left");
+		foreach (string name in new[] { "swipeU", "swipeD", "swipeL", "swipeR", "click" })
+			Assert.Equal(name == "swipeL", display.Find(name).GetComponent<Renderer>().enabled);
+		host.Run("tap");
+		Assert.True(display.Find("click").GetComponent<Renderer>().enabled);
+		Assert.False(display.Find("swipeL").GetComponent<Renderer>().enabled);
+	}
+
+	[Fact]
+	public void GodModeKeepsTheLastLifeOnAWrongSwipe()
+	{
+		GameHost host = GameWith(level => level.godMode = true);
+		host.Run("press Play");
+		host.Run("wait 1");
+		host.Run("tap");
+		host.Run("wait 12");
+		string s = host.Run("show");
+		Assert.Contains("state: IN_GAME", s);
+		Assert.DoesNotContain("Game Over", s);
+		Assert.Contains("lives: 1", s);
+	}
+
+	[Fact]
+	public void SlowMotionSettingSlowsTimeWhenARedEnemyDies()
+	{
+		GameHost host = GameWith(level => level.useSlowMo = true);
+		SpecialEnemy red = null;
+		host.Run("press Play");
+		host.Run("wait 1");
+		for (int i = 0; i < 300 && red == null; i++)
+		{
+			host.Run("wait 0.1");
+			red = (SpecialEnemy)GameManager.Instance.minionsController.activesListController.list.Find(e => e is SpecialEnemy);
+		}
+		Assert.NotNull(red);
+		red.Die(true);
+		Assert.Equal(0.25f, Time.timeScale);
+		host.Run("wait 1");
+		Assert.Equal(1f, Time.timeScale);
+	}
+
+	[Fact]
+	public void AnExpiredDemoQuitsAndShowsItsBanner()
+	{
+		GameHost host = GameWith(level => level.demoMode = true);
+		Assert.True(host.Quit);
+		Assert.True(GameObject.Find("DemoText").activeSelf);
+	}
+}
