@@ -91,6 +91,34 @@ public sealed class HostRun : IDisposable
 		return null;
 	}
 
+	private static readonly Dictionary<string, string> Opposite = new Dictionary<string, string>
+	{
+		{ "up", "down" }, { "down", "up" }, { "left", "right" }, { "right", "left" }
+	};
+
+	/// <summary>Waits for the next enemy in reach and swipes it: the way it asks, or the opposite way. Returns the show
+	/// before the swipe.</summary>
+	public string SwipeNext(bool right)
+	{
+		string s = WaitForEnemy();
+		if (s == null) throw new Exception("no enemy came in reach:\n" + Log);
+		string way = Next(s).Item2;
+		Do("swipe " + (right ? way : Opposite[way]), "wait 0.7");
+		return s;
+	}
+
+	/// <summary>The save the game wrote into PlayerPrefs.</summary>
+	public static string SavedData(string prefs)
+	{
+		using (System.Text.Json.JsonDocument doc = System.Text.Json.JsonDocument.Parse(File.ReadAllText(prefs)))
+			return doc.RootElement.GetProperty("ScoreData").GetString();
+	}
+
+	public static int Saved(string prefs, string field)
+	{
+		return int.Parse(Regex.Match(SavedData(prefs), "<" + field + @">(\d+)<").Groups[1].Value);
+	}
+
 	/// <summary>Swipes every enemy in reach the way it asks (a boss's hidden bullets in the order of the sequence it
 	/// showed), dismisses tips and presses the power button while no boss is out, until the run ends, stop says so
 	/// or the time is up.</summary>

@@ -6,20 +6,6 @@ using Xunit;
 /// analytics, played through the host.</summary>
 public class MenuTests
 {
-	private static string SaveData(string prefs)
-	{
-		using (System.Text.Json.JsonDocument doc = System.Text.Json.JsonDocument.Parse(File.ReadAllText(prefs)))
-			return doc.RootElement.GetProperty("ScoreData").GetString();
-	}
-
-	/// <summary>Plays until the first enemy in reach, then swipes it the wrong way: the run ends.</summary>
-	private static void LoseRun(HostRun game)
-	{
-		string s = game.WaitForEnemy();
-		string way = HostRun.Next(s).Item2;
-		game.Do("swipe " + (way == "up" ? "down" : "up"), "wait 1");
-	}
-
 	[Fact]
 	public void StoreShowsEachSkinAndEquipsOnlyUnlockedOnes()
 	{
@@ -48,7 +34,7 @@ public class MenuTests
 			game.Do("press Play", "wait 1", "press Pause", "wait 0.5");
 			Assert.Contains("AbilityText: Neo Hanzo /  /  / Generates 3x more points per dash.", game.Show());
 			game.Quit();
-			Assert.Contains("<currentSkin>1</currentSkin>", SaveData(game.Prefs));
+			Assert.Contains("<currentSkin>1</currentSkin>", HostRun.SavedData(game.Prefs));
 		}
 	}
 
@@ -58,8 +44,8 @@ public class MenuTests
 		using (HostRun game = new HostRun(HostRun.SaveFile(0, highScore: 0, kills: 0, bossKills: 0, powerUses: 0)))
 		{
 			game.Do("press Play", "wait 1");
-			LoseRun(game);
-			Assert.Contains("MessageText: New characters unlocked!", game.Show());
+			game.SwipeNext(false);
+			Assert.Contains("MessageText: New characters unlocked!", game.Do("wait 0.3", "show"));
 			string store = game.Do("tap", "press EndGame", "wait 1", "press Menu", "wait 1", "press Store", "wait 1", "press Next", "show");
 			Assert.Contains("SkinTitle: Neo Hanzo", store);
 			Assert.Matches("buttons:.* Equip", store);
@@ -81,7 +67,7 @@ public class MenuTests
 			Assert.DoesNotContain("MessageText", restored);
 			game.Quit();
 			Assert.Contains("Analytics: purchaseFail", game.ErrorText);
-			Assert.Contains("<showAds>true</showAds>", SaveData(game.Prefs));
+			Assert.Contains("<showAds>true</showAds>", HostRun.SavedData(game.Prefs));
 		}
 	}
 
@@ -131,13 +117,13 @@ public class MenuTests
 		using (HostRun game = new HostRun(HostRun.SaveFile(0, highScore: 0, kills: 0, bossKills: 0, powerUses: 0)))
 		{
 			game.Do("press Play", "wait 1");
-			LoseRun(game);
+			game.SwipeNext(false);
 			game.Do("tap", "press EndGame", "wait 1", "press Menu", "wait 1");
-			int high = int.Parse(Regex.Match(SaveData(game.Prefs), @"<highScore>(\d+)<").Groups[1].Value);
+			int high = int.Parse(Regex.Match(HostRun.SavedData(game.Prefs), @"<highScore>(\d+)<").Groups[1].Value);
 			Assert.Contains("YOUR_ANDROID_LEADERBOARD_TOPSCORES_ID: " + high, game.Do("press Leaderboards"));
 			Assert.Contains("YOUR_ANDROID_ACHIEVEMENT_NEO_HANZO_ID: 100", game.Do("press Achievements"));
 			game.Do("press ResetAchievements", "wait 0.5");
-			Assert.Contains("<highScore>0</highScore>", SaveData(game.Prefs));
+			Assert.Contains("<highScore>0</highScore>", HostRun.SavedData(game.Prefs));
 		}
 	}
 
@@ -148,7 +134,7 @@ public class MenuTests
 		{
 			Assert.Contains("state: MENU  screen: MAIN", game.Do("press Store", "wait 1", "key escape", "wait 1", "show"));
 			game.Do("press Play", "wait 1");
-			LoseRun(game);
+			game.SwipeNext(false);
 			Assert.Contains("state: END_SCREEN", game.Do("press EndGame", "wait 1", "show"));
 			Assert.Contains("state: MENU  screen: MAIN", game.Do("key escape", "wait 1", "show"));
 		}
@@ -163,7 +149,7 @@ public class MenuTests
 			game.Do("press Play", "wait 1");
 			for (int i = 1; i <= 10; i++)
 			{
-				LoseRun(game);
+				game.SwipeNext(false);
 				ads += game.Do("press EndGame", "wait 1");
 				if (i == 9) Assert.DoesNotContain("interstitial", ads);
 				if (i < 10) game.Do("press Replay", "wait 1");

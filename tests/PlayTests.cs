@@ -5,37 +5,10 @@ using Xunit;
 /// <summary>Jobs 2-9: a run played through the host as a new player plays it.</summary>
 public class PlayTests
 {
-	private static readonly System.Collections.Generic.Dictionary<string, string> Opposite = new System.Collections.Generic.Dictionary<string, string>
-	{
-		{ "up", "down" }, { "down", "up" }, { "left", "right" }, { "right", "left" }
-	};
-
 	/// <summary>Play, then the tap the first tip asks for.</summary>
 	private static void StartRun(HostRun game)
 	{
 		game.Do("press Play", "wait 1", "tap", "wait 0.6");
-	}
-
-	/// <summary>Waits for the nearest enemy and swipes it: the way it asks, or the wrong way.</summary>
-	private static string SwipeNextEnemy(HostRun game, bool right)
-	{
-		string s = game.WaitForEnemy();
-		Assert.NotNull(s);
-		var enemy = HostRun.Next(s);
-		string way = right ? enemy.Item2 : Opposite[enemy.Item2];
-		game.Do("swipe " + way, "wait 0.7");
-		return s;
-	}
-
-	private static string SaveData(string prefs)
-	{
-		using (System.Text.Json.JsonDocument doc = System.Text.Json.JsonDocument.Parse(File.ReadAllText(prefs)))
-			return doc.RootElement.GetProperty("ScoreData").GetString();
-	}
-
-	private static int Saved(string prefs, string field)
-	{
-		return int.Parse(Regex.Match(SaveData(prefs), "<" + field + @">(\d+)<").Groups[1].Value);
 	}
 
 	[Fact]
@@ -70,9 +43,10 @@ public class PlayTests
 			string enemyTip = game.WaitForEnemy();
 			Assert.Contains("TipText1: Swipe the way", enemyTip);
 			Assert.Contains("(paused)", enemyTip);
-			var enemy = HostRun.Next(enemyTip);
-			Assert.Contains("(paused)", game.Do("swipe " + Opposite[enemy.Item2], "wait 1", "show"));
-			string after = game.Do("swipe " + enemy.Item2, "wait 0.7", "show");
+			string way = HostRun.Next(enemyTip).Item2;
+			string wrong = way == "up" ? "down" : "up";
+			Assert.Contains("(paused)", game.Do("swipe " + wrong, "wait 1", "show"));
+			string after = game.Do("swipe " + way, "wait 0.7", "show");
 			Assert.DoesNotContain("(paused)", after);
 			Assert.Contains("lives: 1", after);
 		}
@@ -90,14 +64,14 @@ public class PlayTests
 		using (HostRun game = new HostRun())
 		{
 			StartRun(game);
-			string before = SwipeNextEnemy(game, true);
+			string before = game.SwipeNext(true);
 			string after = game.Show();
 			Assert.Contains("Bobble: +50", after);
 			Assert.True(HostRun.Number(after, "points") >= HostRun.Number(before, "points") + 50);
 			game.Fight(25);
 			Assert.Contains("Bobble: Fast!", game.Log.ToString());
 			game.Quit();
-			Assert.True(Saved(game.Prefs, "numKills") >= 5);
+			Assert.True(HostRun.Saved(game.Prefs, "numKills") >= 5);
 		}
 	}
 
@@ -112,7 +86,7 @@ public class PlayTests
 			Assert.Contains("Bobble: +2", after);
 			Assert.True(HostRun.Number(after, "height") >= HostRun.Number(before, "height") + 80);
 			game.Quit();
-			Assert.Equal(2, Saved(game.Prefs, "numDashs"));
+			Assert.Equal(2, HostRun.Saved(game.Prefs, "numDashs"));
 		}
 	}
 
@@ -127,8 +101,8 @@ public class PlayTests
 			string nothing = game.Do("swipe left", "wait 0.5", "show");
 			Assert.Contains("lives: 1", nothing);
 			Assert.DoesNotContain("Bobble: +50", nothing);
-			SwipeNextEnemy(game, true);
-			SwipeNextEnemy(game, false);
+			game.SwipeNext(true);
+			game.SwipeNext(false);
 			string over = game.Show();
 			Assert.Contains("DeathTextFront: Game Over", over);
 			Assert.Contains("buttons: ReviveButton EndGame", over);
@@ -141,7 +115,7 @@ public class PlayTests
 		using (HostRun game = new HostRun())
 		{
 			StartRun(game);
-			SwipeNextEnemy(game, true);
+			game.SwipeNext(true);
 			string over = game.Do("wait 4", "show");
 			Assert.Contains("DeathTextFront: Game Over", over);
 		}
@@ -153,8 +127,8 @@ public class PlayTests
 		using (HostRun game = new HostRun())
 		{
 			StartRun(game);
-			SwipeNextEnemy(game, true);
-			SwipeNextEnemy(game, false);
+			game.SwipeNext(true);
+			game.SwipeNext(false);
 			string over = game.Show();
 			string revived = game.Do("press ReviveButton", "wait 0.3", "show");
 			Assert.Contains("state: IN_GAME", revived);
@@ -170,8 +144,8 @@ public class PlayTests
 		using (HostRun game = new HostRun())
 		{
 			StartRun(game);
-			SwipeNextEnemy(game, true);
-			SwipeNextEnemy(game, false);
+			game.SwipeNext(true);
+			game.SwipeNext(false);
 			string over = game.Show();
 			string end = game.Do("press EndGame", "wait 4", "show");
 			Assert.Contains("state: END_SCREEN  screen: ENDGAME", end);
@@ -182,8 +156,8 @@ public class PlayTests
 			Assert.Contains("Description: Swipe the way the arrow points", end);
 			Assert.Contains("buttons: Replay Menu", end);
 			Assert.Contains("state: IN_GAME", game.Do("press Replay", "wait 1", "show"));
-			SwipeNextEnemy(game, true);
-			SwipeNextEnemy(game, false);
+			game.SwipeNext(true);
+			game.SwipeNext(false);
 			string menu = game.Do("press EndGame", "wait 4", "press Menu", "wait 1", "show");
 			Assert.Contains("state: MENU  screen: MAIN", menu);
 		}
@@ -197,25 +171,25 @@ public class PlayTests
 		{
 			prefs = game.Prefs;
 			StartRun(game);
-			SwipeNextEnemy(game, true);
-			SwipeNextEnemy(game, false);
+			game.SwipeNext(true);
+			game.SwipeNext(false);
 			game.Do("press EndGame", "wait 2");
 		}
-		Assert.Equal(1, Saved(prefs, "numKills"));
-		Assert.Equal(1, Saved(prefs, "numDeaths"));
-		Assert.Equal(1, Saved(prefs, "numOfPlays"));
-		Assert.Equal(1, Saved(prefs, "numDashs"));
-		int high = Saved(prefs, "highScore");
+		Assert.Equal(1, HostRun.Saved(prefs, "numKills"));
+		Assert.Equal(1, HostRun.Saved(prefs, "numDeaths"));
+		Assert.Equal(1, HostRun.Saved(prefs, "numOfPlays"));
+		Assert.Equal(1, HostRun.Saved(prefs, "numDashs"));
+		int high = HostRun.Saved(prefs, "highScore");
 		Assert.True(high > 1000);
-		Assert.True(Saved(prefs, "totalDistance") > 1000);
+		Assert.True(HostRun.Saved(prefs, "totalDistance") > 1000);
 		using (HostRun again = new HostRun(prefs))
 		{
 			again.Do("press Play", "wait 1");
-			SwipeNextEnemy(again, true);
-			SwipeNextEnemy(again, false);
+			again.SwipeNext(true);
+			again.SwipeNext(false);
 			again.Do("press EndGame", "wait 1");
 		}
-		Assert.Equal(2, Saved(prefs, "numOfPlays"));
-		Assert.Equal(high, Saved(prefs, "highScore"));
+		Assert.Equal(2, HostRun.Saved(prefs, "numOfPlays"));
+		Assert.Equal(high, HostRun.Saved(prefs, "highScore"));
 	}
 }

@@ -5,12 +5,6 @@ using Xunit;
 /// <summary>Jobs 10, 11, 13 and 14: power mode, bosses, the skins' abilities and levels, played through the host.</summary>
 public class PowerAndBossTests
 {
-	private static int Saved(string prefs, string field)
-	{
-		using (System.Text.Json.JsonDocument doc = System.Text.Json.JsonDocument.Parse(File.ReadAllText(prefs)))
-			return int.Parse(Regex.Match(doc.RootElement.GetProperty("ScoreData").GetString(), "<" + field + @">(\d+)<").Groups[1].Value);
-	}
-
 	private static bool PowerButtonShown(string s) { return Regex.IsMatch(s, @"buttons:.* PowerButton"); }
 
 	[Fact]
@@ -33,7 +27,7 @@ public class PowerAndBossTests
 			Assert.DoesNotContain("POWER MODE", over);
 			Assert.Contains("state: IN_GAME", over);
 			game.Quit();
-			Assert.Equal(1, Saved(game.Prefs, "powerModeUsed"));
+			Assert.Equal(1, HostRun.Saved(game.Prefs, "powerModeUsed"));
 		}
 	}
 
@@ -47,7 +41,7 @@ public class PowerAndBossTests
 			Assert.Matches("(Boss|Nemesis): ACTIVE  sequence: (up|down|left|right)", game.Log.ToString());
 			Assert.Matches("TextBoxGameUI: (Well done!|Excellent!)", end);
 			game.Quit();
-			Assert.Equal(2, Saved(game.Prefs, "numBossKills"));
+			Assert.Equal(2, HostRun.Saved(game.Prefs, "numBossKills"));
 		}
 	}
 
@@ -64,9 +58,8 @@ public class PowerAndBossTests
 		using (HostRun game = new HostRun(HostRun.SaveFile(6)))
 		{
 			Assert.Contains("lives: 2", game.Do("press Play", "wait 1", "show"));
-			string s = game.WaitForEnemy();
-			string way = HostRun.Next(s).Item2;
-			string hit = game.Do("swipe " + (way == "up" ? "down" : "up"), "wait 0.5", "show");
+			game.SwipeNext(false);
+			string hit = game.Show();
 			Assert.Contains("lives: 1", hit);
 			Assert.DoesNotContain("Game Over", hit);
 		}
@@ -139,9 +132,8 @@ public class PowerAndBossTests
 		{
 			game.Do("press Play", "wait 1");
 			game.Fight(12);
-			string s = game.WaitForEnemy();
-			string way = HostRun.Next(s).Item2;
-			game.Do("swipe " + (way == "up" ? "down" : "up"), "wait 1", "press EndGame");
+			game.SwipeNext(false);
+			game.Do("wait 0.3", "press EndGame");
 			string end = string.Empty;
 			for (int i = 0; i < 8; i++) end += game.Do("wait 0.4", "show");
 			Assert.Contains("MessageText: Character Level Up!", end);
