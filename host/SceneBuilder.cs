@@ -301,7 +301,7 @@ public static class SceneBuilder
 		GameObject demo = Text("DemoText", root, 0, -420, "DEMO").gameObject;
 		GameObject purchase = Sprite("PurchaseBackground", root, 0, 0);
 
-		GameObject main = Screen("MainMenu", root);
+		GameObject main = Obj("MainMenu", root);
 		Text("Title", main.transform, 0, 250, "MAIN MENU");
 		Button("Play", main.transform, 0, 100, ui, "PlayGame");
 		Button("Store", main.transform, 0, 0, ui, "ShowUnlockables");
@@ -334,7 +334,7 @@ public static class SceneBuilder
 
 	private static void BuildGameScreen(Transform root)
 	{
-		GameObject game = Screen("GameUI", root);
+		GameObject game = Obj("GameUI", root);
 		Transform tf = game.transform;
 		game.AddComponent<ObjectPool>().objectPrefabs = new[] { _bobble };
 		game.GetComponent<ObjectPool>().amountToBuffer = new[] { 8 };
@@ -403,7 +403,7 @@ public static class SceneBuilder
 
 	private static void BuildEndScreen(Transform root, GameObject ui)
 	{
-		GameObject end = Screen("EndScreen", root);
+		GameObject end = Obj("EndScreen", root);
 		Transform tf = end.transform;
 		GameObject scores = Obj("Scores", tf, 0, 200);
 		Text("ScoreValue", scores.transform, 0, 0, "");
@@ -433,7 +433,7 @@ public static class SceneBuilder
 
 	private static void BuildStore(Transform root, GameObject ui)
 	{
-		GameObject store = Screen("Store", root);
+		GameObject store = Obj("Store", root);
 		Transform tf = store.transform;
 		GameObject preview = Sprite("SkinPreview", tf, 0, 150);
 		GameObject level = Obj("Level", tf, 0, 60);
@@ -476,11 +476,6 @@ public static class SceneBuilder
 		Sprite("Bar", go.transform, 0, 0);
 		Sprite("BarGlow", go.transform, 0, 0);
 		return go.AddComponent<T>();
-	}
-
-	private static GameObject Screen(string name, Transform parent)
-	{
-		return Obj(name, parent);
 	}
 
 	private static void Skin<T>(GameObject go, string title, int order, eUnlockMode mode, int value, eSkinAbility ability) where T : SkinAchievement

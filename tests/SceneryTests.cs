@@ -242,6 +242,23 @@ public class SceneryTests
 	}
 
 	[Fact]
+	public void SoundButtonsMuteTheMusicThenEverythingThenNothing()
+	{
+		GameHost host = GameWith(level => { });
+		host.Run("press SoundOn");
+		Assert.True(DarkTonic.MasterAudio.MasterAudio.playlistsMuted);
+		Assert.False(DarkTonic.MasterAudio.MasterAudio.mixerMuted);
+		host.Run("press MusicOff");
+		Assert.True(DarkTonic.MasterAudio.MasterAudio.mixerMuted);
+		host.Run("press SoundOff");
+		Assert.False(DarkTonic.MasterAudio.MasterAudio.mixerMuted || DarkTonic.MasterAudio.MasterAudio.playlistsMuted);
+		host.Run("press Play");
+		host.Run("wait 1");
+		host.Run("tap");
+		Assert.Equal("dash", DarkTonic.MasterAudio.MasterAudio.PlayedSounds[DarkTonic.MasterAudio.MasterAudio.PlayedSounds.Count - 1]);
+	}
+
+	[Fact]
 	public void GodModeKeepsTheLastLifeOnAWrongSwipe()
 	{
 		GameHost host = GameWith(level => level.godMode = true);

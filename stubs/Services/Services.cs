@@ -42,9 +42,6 @@ namespace ChartboostSDK
 		public static event Action<CBLocation> didCloseInterstitial;
 		public static event Action<CBLocation, int> didCompleteRewardedVideo;
 
-		/// <summary>How many interstitials were shown.</summary>
-		public static int InterstitialsShown { get; private set; }
-
 		public static void setAutoCacheAds(bool autoCacheAds) { _autoCache = autoCacheAds; }
 		public static void cacheInterstitial(CBLocation location) { _cached.Add(location); }
 		public static bool hasInterstitial(CBLocation location) { return _cached.Contains(location); }
@@ -53,7 +50,6 @@ namespace ChartboostSDK
 		public static void showInterstitial(CBLocation location)
 		{
 			if (!_cached.Remove(location)) return;
-			InterstitialsShown++;
 			Console.WriteLine("Chartboost: interstitial shown");
 			if (_autoCache) _cached.Add(location);
 			if (didCloseInterstitial != null) didCloseInterstitial(location);

@@ -15,7 +15,6 @@ namespace UnityEngine
 		public static float time { get; private set; }
 		public static float timeSinceLevelLoad { get; internal set; }
 		public static float realtimeSinceStartup { get; private set; }
-		public static int frameCount { get; private set; }
 
 		internal static void Advance(float step)
 		{
@@ -24,7 +23,6 @@ namespace UnityEngine
 			time += deltaTime;
 			timeSinceLevelLoad += deltaTime;
 			realtimeSinceStartup += step;
-			frameCount++;
 		}
 	}
 
@@ -56,7 +54,6 @@ namespace UnityEngine
 
 		public static bool GetMouseButtonDown(int button) { return button == 0 && _down; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && _up; }
-		public static bool GetMouseButton(int button) { return button == 0 && (_held || _down); }
 		public static bool GetKeyDown(KeyCode key) { return key == KeyCode.Escape && _escape; }
 
 		public static int touchCount { get { return _down || _up || _held ? 1 : 0; } }

@@ -82,7 +82,6 @@ public class tk2dSpriteAnimator : MonoBehaviour
 	private bool _paused;
 
 	public tk2dSpriteAnimationClip CurrentClip { get { return _clip; } }
-	public bool Playing { get { return _playing && !_paused; } }
 	public tk2dBaseSprite Sprite { get { return GetComponent<tk2dBaseSprite>(); } }
 
 	/// <summary>Starts that clip; a clip already playing is not restarted.</summary>
