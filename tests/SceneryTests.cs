@@ -213,11 +213,11 @@ public class SceneryTests
 	}
 
 	/// <summary>The whole game in this process, with the designer's settings changed and the scene built again.</summary>
-	private static GameHost GameWith(System.Action<LevelSettings> settings)
+	private static GameHost GameWith(System.Action<LevelSettings> settings, string prefs = null)
 	{
 		Engine.Reset();
 		GameManager.state = eGameState.MENU;
-		GameHost host = new GameHost(HostRun.SaveFile(0), 7);
+		GameHost host = new GameHost(prefs ?? HostRun.SaveFile(0), 7);
 		settings(GameSettings.Instance.level);
 		host.Run("press Store");
 		host.Run("wait 1");
@@ -256,6 +256,25 @@ public class SceneryTests
 		host.Run("wait 1");
 		host.Run("tap");
 		Assert.Equal("dash", DarkTonic.MasterAudio.MasterAudio.PlayedSounds[DarkTonic.MasterAudio.MasterAudio.PlayedSounds.Count - 1]);
+	}
+
+	[Fact]
+	public void RestoringPurchasesTheStoreReportsUnlocksTheSkinAndRemovesAds()
+	{
+		GameHost host = GameWith(level => { }, HostRun.SaveFile(0, highScore: 0, kills: 0, bossKills: 0, powerUses: 0));
+		Assert.False(((MyAchievement)DataManager.Achievements[Const.ACH_ANDROID_JACK]).Completed);
+		IAP.androidPurchasedItems.Add(new GooglePurchase { productId = Const.PROD_JACK, purchaseState = GooglePurchase.GooglePurchaseState.Purchased });
+		IAP.androidPurchasedItems.Add(new GooglePurchase { productId = Const.PROD_ANDROID_REMOVEADS, purchaseState = GooglePurchase.GooglePurchaseState.Purchased });
+		try
+		{
+			host.Run("press Restore");
+			host.Run("wait 1");
+			Assert.Contains("MessageText: New characters unlocked!", host.Run("show"));
+			Assert.DoesNotContain("RemoveAds", host.Run("show"));
+			Assert.False(DataManager.Data.showAds);
+			Assert.True(((MyAchievement)DataManager.Achievements[Const.ACH_ANDROID_JACK]).Completed);
+		}
+		finally { IAP.androidPurchasedItems.Clear(); }
 	}
 
 	[Fact]
