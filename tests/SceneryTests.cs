@@ -259,7 +259,7 @@ public class SceneryTests
 	}
 
 	[Fact]
-	public void RestoringPurchasesTheStoreReportsUnlocksTheSkinAndRemovesAds()
+	public void RestoringPurchasesTheStoreReportsUnlocksTheSkinAndRemovesAdsSoARevivePlaysNoAd()
 	{
 		GameHost host = GameWith(level => { }, HostRun.SaveFile(0, highScore: 0, kills: 0, bossKills: 0, powerUses: 0));
 		Assert.False(((MyAchievement)DataManager.Achievements[Const.ACH_ANDROID_JACK]).Completed);
@@ -273,6 +273,27 @@ public class SceneryTests
 			Assert.DoesNotContain("RemoveAds", host.Run("show"));
 			Assert.False(DataManager.Data.showAds);
 			Assert.True(((MyAchievement)DataManager.Achievements[Const.ACH_ANDROID_JACK]).Completed);
+
+			// With ads removed, a revive needs no ad.
+			host.Run("tap");
+			host.Run("press Play");
+			host.Run("wait 1");
+			string enemy = null;
+			for (int i = 0; i < 300 && HostRun.Next(enemy ?? string.Empty) == null; i++) enemy = host.Run("wait 0.1") + host.Run("show");
+			string way = HostRun.Next(enemy).Item2;
+			host.Run("swipe " + (way == "up" ? "down" : "up"));
+			host.Run("wait 1");
+			TextWriter stdout = System.Console.Out;
+			StringWriter printed = new StringWriter();
+			System.Console.SetOut(printed);
+			try
+			{
+				host.Run("press ReviveButton");
+				host.Run("wait 0.3");
+			}
+			finally { System.Console.SetOut(stdout); }
+			Assert.Contains("TextBoxGameUI: Last chance!", host.Run("show"));
+			Assert.DoesNotContain("interstitial", printed.ToString());
 		}
 		finally { IAP.androidPurchasedItems.Clear(); }
 	}
