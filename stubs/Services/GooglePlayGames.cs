@@ -9,15 +9,14 @@ namespace GooglePlayGames
 {
 	public class PlayGamesPlatform : UnityEngine.SocialPlatforms.Local
 	{
-		private static PlayGamesPlatform _instance;
+		/// <summary>The platform Social reports to, once activated.</summary>
+		public static PlayGamesPlatform Instance { get { return Social.Active as PlayGamesPlatform ?? new PlayGamesPlatform(); } }
 
-		public static PlayGamesPlatform Instance { get { return _instance ?? (_instance = new PlayGamesPlatform()); } }
-
-		/// <summary>Makes this the platform that Social reports to.</summary>
+		/// <summary>Makes Google Play Games the platform that Social reports to.</summary>
 		public static PlayGamesPlatform Activate()
 		{
-			Social.Active = Instance;
-			return Instance;
+			if (!(Social.Active is PlayGamesPlatform)) Social.Active = new PlayGamesPlatform();
+			return (PlayGamesPlatform)Social.Active;
 		}
 
 		public void Authenticate(Action<bool> callback)

@@ -69,6 +69,7 @@ namespace UnityEngine
 			_pendingLevel = -1;
 			quitRequested = false;
 			Time.timeScale = 1f;
+			Social.Active = new SocialPlatforms.Local();
 		}
 
 		/// <summary>One frame of 1/60 s: Starts, FixedUpdate, Update, invokes and coroutines, LateUpdate, triggers, visibility, destroys, a pending load.</summary>
