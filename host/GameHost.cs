@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
-using DG.Tweening;
 using UnityEngine;
 
 public class GameHost
@@ -31,7 +30,8 @@ public class GameHost
 		if (words.Length == 0) return string.Empty;
 		string arg = words.Length > 1 ? string.Join(" ", words, 1, words.Length - 1) : null;
 		float seconds;
-		switch (words[0].ToLowerInvariant())
+		string command = words[0].ToLowerInvariant();
+		switch (command)
 		{
 			case "tap":
 				Input.SetMouseDown(Centre);
@@ -71,7 +71,7 @@ public class GameHost
 				return string.Empty;
 			case "background":
 			case "foreground":
-				Engine.SendToAll("OnApplicationPause", words[0] == "background");
+				Engine.SendToAll("OnApplicationPause", command == "background");
 				Frames(1);
 				return string.Empty;
 			case "show":

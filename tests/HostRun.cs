@@ -189,7 +189,6 @@ public sealed class HostRun : IDisposable
 	{
 		try { Quit(); }
 		catch (IOException) { }
-		File.WriteAllText(Prefs + ".log", Log.ToString());
 		_process.Dispose();
 	}
 }
