@@ -104,6 +104,42 @@ public class PowerAndBossTests
 	}
 
 	[Fact]
+	public void DoubleKillAbilityTakesTheNextEnemyTooWhenItAsksTheSameWay()
+	{
+		using (HostRun game = new HostRun(HostRun.SaveFile(8)))
+		{
+			game.Do("press Play", "wait 1");
+			string pair = game.Fight(60, true, x =>
+			{
+				var next = HostRun.Next(x);
+				if (next == null || next.Item2 == "?") return false;
+				var above = HostRun.Enemies(x).FindAll(e => e.Item3 > next.Item3);
+				above.Sort((a, b) => a.Item3.CompareTo(b.Item3));
+				return above.Count > 0 && above[0].Item2 == next.Item2;
+			});
+			int before = HostRun.Enemies(pair).Count;
+			string after = game.Do("swipe " + HostRun.Next(pair).Item2, "show");
+			Assert.Equal(before - 2, HostRun.Enemies(after).Count);
+		}
+	}
+
+	[Fact]
+	public void SuperDashAbilitySpendsADotADashAndStopsWhenTheyRunOut()
+	{
+		using (HostRun game = new HostRun(HostRun.SaveFile(5)))
+		{
+			game.Do("press Play", "wait 1");
+			int height = HostRun.Number(game.Show(), "height");
+			for (int i = 0; i < 4; i++)
+			{
+				int now = HostRun.Number(game.Do("tap", "wait 0.3", "show"), "height");
+				Assert.True(i < 3 ? now - height > 95 : now - height < 85);
+				height = now;
+			}
+		}
+	}
+
+	[Fact]
 	public void EasyBossAbilityShowsOneArrowSequences()
 	{
 		using (HostRun game = new HostRun(HostRun.SaveFile(3)))
