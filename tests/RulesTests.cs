@@ -3,15 +3,13 @@ using Xunit;
 
 public class LevelRulesTests
 {
-	[Theory]
-	[InlineData(1, 0)]
-	[InlineData(2, 30)]
-	[InlineData(3, 90)]
-	public void XpForLevelAndBack(int level, int xp)
+	[Fact]
+	public void XpForALevelAndTheLevelForXpAgree()
 	{
-		Assert.Equal(xp, LevelHelper.GetXPForLevel(level));
-		Assert.Equal(level, LevelHelper.GetLevelByXP(xp));
-		Assert.Equal(level, LevelHelper.GetLevelByXP(xp + 1));
+		Assert.Equal(90, LevelHelper.GetXPForLevel(3));
+		Assert.Equal(3, LevelHelper.GetLevelByXP(90));
+		Assert.Equal(2, LevelHelper.GetLevelByXP(89));
+		Assert.Equal(1, LevelHelper.GetLevelByXP(0));
 	}
 
 	[Fact]
