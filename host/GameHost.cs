@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Reflection;
 using System.Text;
 using UnityEngine;
 
@@ -100,6 +101,9 @@ public class GameHost
 	private void Frames(int n)
 	{
 		for (int i = 0; i < n && !Engine.quitRequested; i++) Engine.Frame();
+		// A command never returns before a newly loaded scene has run its first frame, as in Unity, where a level
+		// loaded at the end of a frame starts before any input of the next frame is handled.
+		while (Engine.levelLoaded && !Engine.quitRequested) Engine.Frame();
 		if (Engine.quitRequested && !_quitSent)
 		{
 			_quitSent = true;
@@ -148,7 +152,9 @@ public class GameHost
 			if (showing)
 			{
 				sb.Append("  sequence:");
-				foreach (BossInputIndicator ind in UnityEngine.Object.FindObjectsOfType<BossInputIndicator>())
+				// Its own indicators, in its order: those it has put in view (the other's faded ones stay there too).
+				BossInputIndicator[] own = (BossInputIndicator[])big.GetType().GetField("_indicatorsList", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(big);
+				foreach (BossInputIndicator ind in own)
 					if (ind.fronSprite.renderer.enabled && ind.tf.parent == Camera.main.transform)
 						sb.Append(" " + AskedBy(ind));
 			}

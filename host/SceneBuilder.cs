@@ -74,7 +74,7 @@ public static class SceneBuilder
 		abilities.AddComponent<PowerPush>();
 
 		GameObject player = Obj("Player");
-		GameObject cam = Obj("Main Camera", null, 0, 250, -10);
+		GameObject cam = Obj("Main Camera", null, 0, 0, -10);
 		cam.tag = "MainCamera";
 		cam.AddComponent<Camera>();
 		cam.AddComponent<tk2dCamera>();

@@ -51,7 +51,14 @@ public sealed class HostRun : IDisposable
 			if (line == null) throw new Exception("host ended:\n" + Log + output);
 		}
 		Log.Append(output);
+		FailOnException();
 		return output.ToString();
+	}
+
+	/// <summary>The engine stand-in logs an exception in the game's code and goes on, as Unity does: a test fails on it.</summary>
+	private void FailOnException()
+	{
+		if (ErrorText.Contains("Exception")) throw new Exception("the game logged an exception:\n" + ErrorText + "\n" + Log);
 	}
 
 	public string Show() { return Do("show"); }
@@ -183,6 +190,7 @@ public sealed class HostRun : IDisposable
 		_process.StandardInput.Close();
 		if (!_process.WaitForExit(20000)) _process.Kill();
 		_process.WaitForExit();
+		FailOnException();
 	}
 
 	public void Dispose()

@@ -132,7 +132,10 @@ public class MenuTests
 	{
 		using (HostRun game = new HostRun(HostRun.SaveFile(0)))
 		{
-			Assert.Contains("state: MENU  screen: MAIN", game.Do("press Store", "wait 1", "key escape", "wait 1", "show"));
+			string reloaded = game.Do("press Store", "wait 1", "key escape", "show");
+			Assert.DoesNotContain("DemoText", reloaded);
+			Assert.DoesNotMatch("buttons:.* (Back|Next|Replay|Menu|ReviveButton|Resume|Pause)", reloaded);
+			Assert.Contains("state: MENU  screen: MAIN", game.Do("wait 1", "show"));
 			game.Do("press Play", "wait 1");
 			game.SwipeNext(false);
 			Assert.Contains("state: END_SCREEN", game.Do("press EndGame", "wait 1", "show"));
@@ -155,6 +158,10 @@ public class MenuTests
 				if (i < 10) game.Do("press Replay", "wait 1");
 			}
 			Assert.Contains("Chartboost: interstitial shown", ads);
+			// The closed ad goes on as a revive ad does (AdsManager.OnVideoEnded): a new run, not an empty end screen.
+			string after = game.Do("wait 1", "show");
+			Assert.Contains("state: IN_GAME", after);
+			Assert.DoesNotContain("NULL", after);
 			game.Quit();
 			Assert.Equal(10, Regex.Matches(game.ErrorText, "Analytics: playerDeath").Count);
 			Assert.Contains("Analytics: sessionTime", game.ErrorText);

@@ -37,6 +37,7 @@ public class PlayTests
 			Assert.Contains("TipText0", tip);
 			string held = game.Do("wait 2", "swipe up", "wait 1", "show");
 			Assert.Equal(HostRun.Number(tip, "height"), HostRun.Number(held, "height"));
+			Assert.Equal(HostRun.Number(tip, "points"), HostRun.Number(held, "points"));
 			Assert.Contains("TipText0", held);
 			Assert.DoesNotContain("(paused)", game.Do("tap", "wait 0.6", "show"));
 
@@ -160,6 +161,7 @@ public class PlayTests
 			game.SwipeNext(false);
 			string menu = game.Do("press EndGame", "wait 4", "press Menu", "wait 1", "show");
 			Assert.Contains("state: MENU  screen: MAIN", menu);
+			Assert.Contains("state: IN_GAME  screen: IN_GAME", game.Do("press Play", "wait 1", "show"));
 		}
 	}
 
@@ -167,6 +169,7 @@ public class PlayTests
 	public void TheRunsStatsAreSavedAndSurviveARestart()
 	{
 		string prefs;
+		int score;
 		using (HostRun game = new HostRun())
 		{
 			prefs = game.Prefs;
@@ -187,9 +190,9 @@ public class PlayTests
 			again.Do("press Play", "wait 1");
 			again.SwipeNext(true);
 			again.SwipeNext(false);
-			again.Do("press EndGame", "wait 1");
+			score = HostRun.Number(again.Do("press EndGame", "wait 4", "show"), "ScoreValue");
 		}
 		Assert.Equal(2, HostRun.Saved(prefs, "numOfPlays"));
-		Assert.Equal(high, HostRun.Saved(prefs, "highScore"));
+		Assert.Equal(System.Math.Max(high, score), HostRun.Saved(prefs, "highScore"));
 	}
 }

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -117,9 +118,10 @@ public class PowerAndBossTests
 				above.Sort((a, b) => a.Item3.CompareTo(b.Item3));
 				return above.Count > 0 && above[0].Item2 == next.Item2;
 			});
-			int before = HostRun.Enemies(pair).Count;
-			string after = game.Do("swipe " + HostRun.Next(pair).Item2, "show");
-			Assert.Equal(before - 2, HostRun.Enemies(after).Count);
+			var first = HostRun.Next(pair);
+			int second = HostRun.Enemies(pair).FindAll(e => e.Item3 > first.Item3).ConvertAll(e => e.Item3).Min();
+			string after = game.Do("swipe " + first.Item2, "show");
+			Assert.Empty(HostRun.Enemies(after).FindAll(e => e.Item3 <= second));
 		}
 	}
 

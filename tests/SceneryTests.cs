@@ -315,7 +315,11 @@ public class SceneryTests
 	[Fact]
 	public void SlowMotionSettingSlowsTimeWhenARedEnemyDies()
 	{
-		GameHost host = GameWith(level => level.useSlowMo = true);
+		GameHost host = GameWith(level =>
+		{
+			level.useSlowMo = true;
+			level.prefabType = new System.Collections.Generic.List<SpawnPrefabData> { new SpawnPrefabData { name = "SuperEnemy", spawnPercent = 1f } };
+		});
 		SpecialEnemy red = null;
 		host.Run("press Play");
 		host.Run("wait 1");

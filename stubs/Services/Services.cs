@@ -29,6 +29,8 @@ namespace DarkTonic.MasterAudio
 
 namespace ChartboostSDK
 {
+	using UnityEngine;
+
 	public sealed class CBLocation
 	{
 		public static readonly CBLocation Default = new CBLocation();
@@ -46,13 +48,32 @@ namespace ChartboostSDK
 		public static void cacheInterstitial(CBLocation location) { _cached.Add(location); }
 		public static bool hasInterstitial(CBLocation location) { return _cached.Contains(location); }
 
-		/// <summary>Shows the blank interstitial, which closes at once; auto-cache readies the next.</summary>
+		/// <summary>Shows the blank interstitial, which the player closes on the next frame; auto-cache readies the next.</summary>
 		public static void showInterstitial(CBLocation location)
 		{
 			if (!_cached.Remove(location)) return;
 			Console.WriteLine("Chartboost: interstitial shown");
 			if (_autoCache) _cached.Add(location);
+			GameObject go = new GameObject("[Chartboost]");
+			UnityEngine.Object.DontDestroyOnLoad(go);
+			go.AddComponent<InterstitialCloser>().location = location;
+		}
+
+		internal static void Close(CBLocation location)
+		{
 			if (didCloseInterstitial != null) didCloseInterstitial(location);
+		}
+	}
+
+	/// <summary>The shown interstitial: closed in its first Update, the frame after it was shown.</summary>
+	internal class InterstitialCloser : MonoBehaviour
+	{
+		internal CBLocation location;
+
+		private void Update()
+		{
+			Destroy(gameObject);
+			Chartboost.Close(location);
 		}
 	}
 }

@@ -36,6 +36,14 @@ namespace UnityEngine
 
 		public const float FrameStep = 1f / 60f;
 
+		/// <summary>Time.fixedDeltaTime's default: FixedUpdate comes once per this much scaled time.</summary>
+		private const float FixedStep = 0.02f;
+
+		private static float _fixedTime;
+
+		/// <summary>True when the last frame loaded a level, whose first frame is still to run.</summary>
+		public static bool levelLoaded { get; private set; }
+
 		/// <summary>Builds a level at once, as at start; later loads happen at the end of a frame.</summary>
 		public static void LoadLevelNow(int level)
 		{
@@ -67,6 +75,7 @@ namespace UnityEngine
 			_loadQueue.Clear();
 			_touching.Clear();
 			_pendingLevel = -1;
+			_fixedTime = 0;
 			quitRequested = false;
 			Time.timeScale = 1f;
 			Social.Active = new SocialPlatforms.Local();
@@ -76,8 +85,10 @@ namespace UnityEngine
 		public static void Frame()
 		{
 			Time.Advance(FrameStep);
+			levelLoaded = false;
 			RunStarts();
-			Broadcast("FixedUpdate");
+			// As Unity does, FixedUpdate catches up with scaled time: none while time stands still.
+			for (_fixedTime += Time.deltaTime; _fixedTime >= FixedStep; _fixedTime -= FixedStep) Broadcast("FixedUpdate");
 			Broadcast("Update");
 			RunInvokes();
 			RunCoroutines();
@@ -90,6 +101,7 @@ namespace UnityEngine
 				int level = _pendingLevel;
 				_pendingLevel = -1;
 				LoadLevelNow(level);
+				levelLoaded = true;
 			}
 			Input.EndFrame();
 		}
