@@ -23,6 +23,10 @@ public static class SceneBuilder
 
 		GameSettings settings = Obj("GameSettings").AddComponent<GameSettings>();
 		typeof(GameSettings).GetMethod("Reset", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(settings, null);
+		// The scene's power values, in fractions of the bar as the bars count: a kill, and the drain a second.
+		settings.powerModeData.inputVal = 0.088f;
+		settings.powerModeData.decSpeed = 0.03f;
+		settings.powerModeData.powerDecSpeed = 0.25f;
 		settings.level.prefabType = new List<SpawnPrefabData>
 		{
 			new SpawnPrefabData { name = "Enemy", spawnPercent = 0.55f },
@@ -361,7 +365,7 @@ public static class SceneBuilder
 		dash.onColor = Color.green;
 		dash.offColor = Color.red;
 		VariationBar pushBar = Bar<VariationBar>("PushBar", tf, 200, -380);
-		pushBar.variableSpeed = 20f;
+		pushBar.variableSpeed = 0.2f;
 		DotsMeter lives = Obj("LifeMeter", tf, -200, 380).AddComponent<DotsMeter>();
 
 		GameObject revive = Obj("Revive", tf, 0, 0);

@@ -208,7 +208,15 @@ public class AnimEventsController : MonoBehaviour, ISetPowerMode
 		{
 			_camController.transform.DOKill ();
 		}
+		bool endPowerMode = _animType == eAnimEventType.POWER_MODE;
 		_animType = eAnimEventType.BOSS_ATTACK;
+		if (endPowerMode)
+		{
+			// A sequence finished in power mode: it ends first, as when a boss enters during it.
+			_playerController.SetPowerMode (false);
+			_minionsController.SetPowerMode (false);
+			_uiGame.ResetPowerBar();
+		}
 		isAnimating = true;
 		GameManager.Instance.activeInput = false;
 		

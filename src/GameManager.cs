@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System;
 using DG.Tweening;
 using UnityEngine ;
-using DarkTonic.MasterAudio;
 using UnityEngine.Cloud.Analytics;
 using ChartboostSDK;
 

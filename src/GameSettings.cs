@@ -38,8 +38,8 @@ public class GameSettings : MonoBehaviour
 		else
 		{
 			_instance = this;
+			_instance.level.Save ();
 		}
-		_instance.level.Save ();
 	}
 	
 	bool HasMultipleInstances()

@@ -284,6 +284,8 @@ public class MinionsController : MonoBehaviour, ILoadGameData, ILoadable, ISetPo
     public void ResetSequence()
     {
         _seqListController.sequenceList.Clear();
+        foreach (OneInputEnemy item in _activeItems.list.ToArray())
+            if (item is BossMinionEnemy) ReturnActiveToPool(item, false);
         _activeItems.Clear(true);
     }
 
@@ -425,7 +427,8 @@ public class MinionsController : MonoBehaviour, ILoadGameData, ILoadable, ISetPo
     {
         OneInputEnemy item = tf.GetComponent<OneInputEnemy>();
         item.onReturnToPool.AddListener -= OnReturnObject;
-        _activeItems.list.Remove(item);
+        if (_activeItems.list.Contains(item))
+            ReturnActiveToPool(item, false);
         _seqListController.UnregisterItemDetection(item.ID);
         _pool.ReturnObjectToPool(tf.gameObject);
     }
@@ -484,14 +487,15 @@ public class MinionsController : MonoBehaviour, ILoadGameData, ILoadable, ISetPo
 
     public void ReturnActiveToPool(OneInputEnemy item, bool correct = false)
     {
-        if (item is BossMinionEnemy)
-        {
-            _currentSpecial.MinionKilled(correct);
-        }
         if (RedSlowMo || RotateSloMo)
             GameManager.Instance.SlowMotion(false);
         item.Die(true);
         _activeItems.list.Remove(item);
+        // Counted once it has left the list: the boss's answer (an attack that ends power mode) may clear the list.
+        if (item is BossMinionEnemy)
+        {
+            _currentSpecial.MinionKilled(correct);
+        }
     }
 
     public void ShowBoss()
@@ -575,7 +579,7 @@ public class MinionsController : MonoBehaviour, ILoadGameData, ILoadable, ISetPo
             }
 
             minion.isActive = false;
-            _seqListController.sequenceList.RemoveAt(0);
+            _seqListController.UnregisterItemDetection(minion.ID);
 
             if (TwoInARow && !GameManager.Instance.powerMode && result.result == eInputResult.CORRECT && _activeItems.list.Count > _minionID)
             {
@@ -585,8 +589,7 @@ public class MinionsController : MonoBehaviour, ILoadGameData, ILoadable, ISetPo
                     _player.ExplodeAttack();
                     GameManager.Instance.AddEnemyPoints(minion2.pointsMultiplier);
                     ReturnActiveToPool(minion2, true);
-                    if (_seqListController.sequenceList.Count > 0 && _seqListController.sequenceList[0].ID == minion2.ID)
-                        _seqListController.sequenceList.RemoveAt(0);
+                    _seqListController.UnregisterItemDetection(minion2.ID);
                 }
             }
         }

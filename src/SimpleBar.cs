@@ -30,7 +30,7 @@ public class SimpleBar : MonoBehaviour {
 
 	public virtual void AddValue( float addVal ){ 
 		_vec   	 	= _bar.scale;
-		_vec.x 	   += addVal*_maxScale/100f;
+		_vec.x 	   += addVal*_maxScale;
 		_bar.scale   = _vec;
 		Checklimits();
 	}

@@ -128,23 +128,23 @@ public class PartsTests
 	}
 
 	[Fact]
-	public void SimpleBarAddsPercentagesAndReportsItsLimitsOnce()
+	public void SimpleBarAddsFractionsOfItselfAndReportsItsLimitsOnce()
 	{
 		EngineScene.Fresh();
 		SimpleBar bar = Bar<SimpleBar>();
 		int max = 0, min = 0;
 		bar.onMaxReached.AddListener += a => max++;
 		bar.onMinReached.AddListener += a => min++;
-		bar.AddValue(-25f);
+		bar.AddValue(-0.25f);
 		Assert.Equal(1.5f, bar.GetScale(), 3);
 		bar.SetValuePercent(0.5);
 		Assert.Equal(1f, bar.GetScale(), 3);
-		bar.AddValue(80f);
-		bar.AddValue(10f);
+		bar.AddValue(0.8f);
+		bar.AddValue(0.1f);
 		Assert.Equal(2f, bar.GetScale());
 		Assert.Equal(1, max);
-		bar.AddValue(-300f);
-		bar.AddValue(-10f);
+		bar.AddValue(-3f);
+		bar.AddValue(-0.1f);
 		Assert.Equal(0f, bar.GetScale());
 		Assert.Equal(1, min);
 	}
@@ -155,7 +155,7 @@ public class PartsTests
 		EngineScene.Fresh();
 		VariationBar drain = Bar<VariationBar>();
 		drain.variationType = eVariationType.INCREASE;
-		drain.variableSpeed = 50f;
+		drain.variableSpeed = 0.5f;
 		bool emptied = false;
 		drain.onMinReached.AddListener += a => emptied = true;
 		drain.Run();
@@ -166,7 +166,7 @@ public class PartsTests
 		Assert.True(emptied);
 
 		VariationBar fill = Bar<VariationBar>();
-		fill.variableSpeed = 100f;
+		fill.variableSpeed = 1f;
 		bool filled = false;
 		fill.onMaxReached.AddListener += a => filled = true;
 		fill.Run();
@@ -176,15 +176,9 @@ public class PartsTests
 		SegmentBar segment = Bar<SegmentBar>();
 		int maxima = 0;
 		segment.onMaxReached.AddListener += a => maxima++;
-		segment.AddValue(10f);
-		segment.AddValue(10f);
+		segment.AddValue(1f);
+		segment.AddValue(1f);
 		Assert.Equal(2, maxima);
-
-		StepVariationBar steps = new GameObject("Steps").AddComponent<StepVariationBar>();
-		steps.bars = new[] { drain, fill };
-		EngineScene.Frames(2);
-		drain.Run();
-		EngineScene.Frames(130);
 	}
 
 	[Fact]

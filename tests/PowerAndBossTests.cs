@@ -47,6 +47,36 @@ public class PowerAndBossTests
 	}
 
 	[Fact]
+	public void PowerModeDuringABossSequenceEndsInAStrikeAndPlayGoesOn()
+	{
+		using (HostRun game = new HostRun(HostRun.SaveFile(0)))
+		{
+			game.Do("press Play", "wait 1");
+			string ready = game.Fight(150, false, s => s.Contains("sequence:") && PowerButtonShown(s));
+			Assert.Contains("POWER MODE", game.Do("press PowerButton", "wait 0.3", "show"));
+			string end = game.Fight(60, false, s => s.Contains("Well done!") || s.Contains("Excellent!"));
+			Assert.Matches("TextBoxGameUI: (Well done!|Excellent!)", end);
+			Assert.Contains("state: IN_GAME", game.Fight(10));
+		}
+	}
+
+	[Fact]
+	public void QuittingFromPauseInPowerModeLeavesTheNextRunsSpeedAsItWas()
+	{
+		using (HostRun game = new HostRun(HostRun.SaveFile(0)))
+		{
+			game.Do("press Play", "wait 1");
+			int before = HostRun.Number(game.Show(), "height");
+			int normal = HostRun.Number(game.Do("wait 1", "show"), "height") - before;
+			game.Fight(90, false, PowerButtonShown);
+			Assert.Contains("POWER MODE", game.Do("press PowerButton", "wait 1", "show"));
+			game.Do("press Pause", "wait 0.5", "press Quit", "wait 1", "press Play", "wait 1");
+			int start = HostRun.Number(game.Show(), "height");
+			Assert.InRange(HostRun.Number(game.Do("wait 1", "show"), "height") - start, 0, normal * 2);
+		}
+	}
+
+	[Fact]
 	public void DashAbilityTriplesDashPoints()
 	{
 		using (HostRun game = new HostRun(HostRun.SaveFile(1)))

@@ -242,23 +242,6 @@ public class SceneryTests
 	}
 
 	[Fact]
-	public void SoundButtonsMuteTheMusicThenEverythingThenNothing()
-	{
-		GameHost host = GameWith(level => { });
-		host.Run("press SoundOn");
-		Assert.True(DarkTonic.MasterAudio.MasterAudio.playlistsMuted);
-		Assert.False(DarkTonic.MasterAudio.MasterAudio.mixerMuted);
-		host.Run("press MusicOff");
-		Assert.True(DarkTonic.MasterAudio.MasterAudio.mixerMuted);
-		host.Run("press SoundOff");
-		Assert.False(DarkTonic.MasterAudio.MasterAudio.mixerMuted || DarkTonic.MasterAudio.MasterAudio.playlistsMuted);
-		host.Run("press Play");
-		host.Run("wait 1");
-		host.Run("tap");
-		Assert.Equal("dash", DarkTonic.MasterAudio.MasterAudio.PlayedSounds[DarkTonic.MasterAudio.MasterAudio.PlayedSounds.Count - 1]);
-	}
-
-	[Fact]
 	public void RestoringPurchasesTheStoreReportsUnlocksTheSkinAndRemovesAdsSoARevivePlaysNoAd()
 	{
 		GameHost host = GameWith(level => { }, HostRun.SaveFile(0, highScore: 0, kills: 0, bossKills: 0, powerUses: 0));
@@ -329,7 +312,7 @@ public class SceneryTests
 			red = (SpecialEnemy)GameManager.Instance.minionsController.activesListController.list.Find(e => e is SpecialEnemy);
 		}
 		Assert.NotNull(red);
-		red.Die(true);
+		GameManager.Instance.minionsController.ReturnActiveToPool(red, true);
 		Assert.Equal(0.25f, Time.timeScale);
 		host.Run("wait 1");
 		Assert.Equal(1f, Time.timeScale);

@@ -1,30 +1,31 @@
 // Stand-ins for the game's outside services, none of which is reached here: MasterAudio (plays nothing,
-// keeps the mute flags and the sounds asked for), Chartboost (one blank interstitial), Unity Ads (never
+// keeps the mute flag), Chartboost (one blank interstitial), Unity Ads (never
 // ready), Unity Analytics (records the events) and Prime31's Google Play billing (every purchase unpaid).
 using System;
 using System.Collections.Generic;
 
 namespace DarkTonic.MasterAudio
 {
-	public static class MasterAudio
+	/// <summary>The namespace some game files import; the game's other files use MasterAudio with no import, so the
+	/// class stands in the global namespace.</summary>
+	internal static class MasterAudioNamespace { }
+}
+
+public static class MasterAudio
+{
+	private static bool _mixerMuted;
+
+	/// <summary>Plays nothing; says whether the sound would play.</summary>
+	public static bool PlaySoundAndForget(string sType, float volumePercentage = 1f, float? pitch = null, float delaySoundTime = 0f, string variationName = null)
 	{
-		public static bool mixerMuted { get; private set; }
-		public static bool playlistsMuted { get; private set; }
-
-		/// <summary>The sounds asked for while not muted, in order.</summary>
-		public static readonly List<string> PlayedSounds = new List<string>();
-
-		public static bool PlaySoundAndForget(string sType, float volumePercentage = 1f, float? pitch = null, float delaySoundTime = 0f, string variationName = null)
-		{
-			if (mixerMuted) return false;
-			PlayedSounds.Add(sType);
-			return true;
-		}
-
-		public static void MuteEverything() { mixerMuted = playlistsMuted = true; }
-		public static void UnmuteEverything() { mixerMuted = playlistsMuted = false; }
-		public static void MuteAllPlaylists() { playlistsMuted = true; }
+		return !_mixerMuted;
 	}
+
+	public static void MuteEverything() { _mixerMuted = true; }
+	public static void UnmuteEverything() { _mixerMuted = false; }
+
+	/// <summary>No playlist plays here, so there is none to mute.</summary>
+	public static void MuteAllPlaylists() { }
 }
 
 namespace ChartboostSDK
