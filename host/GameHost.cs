@@ -62,6 +62,14 @@ public class GameHost
 			case "press":
 				tk2dUIItem button = FindButton(arg);
 				if (button == null) return "error: no button '" + arg + "' on screen";
+				// A tap at the button's place, as a finger makes it: the game's touch handling sees the press and the
+				// release too, and the button clicks on the release.
+				Vector3 view = Camera.main.WorldToViewportPoint(button.transform.position);
+				Vector2 at = new Vector2(view.x * Screen.width, view.y * Screen.height);
+				Input.SetMouseDown(at);
+				Frames(1);
+				Input.SetMouseUp(at);
+				Frames(1);
 				button.SimulateClick();
 				Frames(1);
 				return string.Empty;

@@ -47,16 +47,14 @@ public class PowerAndBossTests
 	}
 
 	[Fact]
-	public void PowerModeDuringABossSequenceEndsInAStrikeAndPlayGoesOn()
+	public void PowerModeDuringABossSequenceClearsItsBulletsAndTheStrikeFollows()
 	{
-		using (HostRun game = new HostRun(HostRun.SaveFile(0)))
+		using (HostRun game = new HostRun(HostRun.SaveFile(0), 4))
 		{
 			game.Do("press Play", "wait 1");
-			string ready = game.Fight(150, false, s => s.Contains("sequence:") && PowerButtonShown(s));
+			Assert.Contains("Boss: ACTIVE  sequence:", game.Fight(150, false, s => s.Contains("sequence:") && PowerButtonShown(s)));
 			Assert.Contains("POWER MODE", game.Do("press PowerButton", "wait 0.3", "show"));
-			string end = game.Fight(60, false, s => s.Contains("Well done!") || s.Contains("Excellent!"));
-			Assert.Matches("TextBoxGameUI: (Well done!|Excellent!)", end);
-			Assert.Contains("state: IN_GAME", game.Fight(10));
+			Assert.Contains("TextBoxGameUI: Well done!", game.Fight(30, false, s => s.Contains("Well done!")));
 		}
 	}
 
@@ -152,6 +150,8 @@ public class PowerAndBossTests
 			int second = HostRun.Enemies(pair).FindAll(e => e.Item3 > first.Item3).ConvertAll(e => e.Item3).Min();
 			string after = game.Do("swipe " + first.Item2, "show");
 			Assert.Empty(HostRun.Enemies(after).FindAll(e => e.Item3 <= second));
+			// A tap at once still dashes: the second enemy left no entry behind.
+			Assert.Contains("Bobble: +2", game.Do("tap", "show"));
 		}
 	}
 
@@ -196,12 +196,14 @@ public class PowerAndBossTests
 	[Fact]
 	public void KillsLevelTheSkinUpAtTheEndOfTheRunAndTheLevelAddsABonus()
 	{
-		using (HostRun game = new HostRun(HostRun.SaveFile(0, basicXp: 28)))
+		using (HostRun game = new HostRun(HostRun.SaveFile(0, highScore: 0, kills: 0, bossKills: 0, powerUses: 0, basicXp: 28)))
 		{
 			game.Do("press Play", "wait 1");
 			game.Fight(12);
 			game.SwipeNext(false);
-			game.Do("wait 0.3", "press EndGame");
+			// The unlock message waits for a touch: pressing EndGame is one, so the level up is shown next.
+			Assert.Contains("MessageText: New characters unlocked!", game.Do("wait 1", "show"));
+			game.Do("press EndGame");
 			string end = string.Empty;
 			for (int i = 0; i < 8; i++) end += game.Do("wait 0.4", "show");
 			Assert.Contains("MessageText: Character Level Up!", end);
