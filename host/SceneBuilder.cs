@@ -8,10 +8,10 @@ public static class SceneBuilder
 {
 	private static GameObject _enemyBasic, _enemyRotator, _enemySuper, _enemyFlying, _bossBullet, _nemesisBullet, _bobble, _cloud, _trail;
 
-	/// <summary>The buttons of the last scene built, by the handler they call.</summary>
 	/// <summary>Where a hidden screen waits, beside the view.</summary>
 	private static readonly Vector3 OutPos = new Vector3(-2000f, 0f, 0f);
 
+	/// <summary>The buttons of the last scene built, by the handler they call.</summary>
 	public static readonly List<tk2dUIItem> Buttons = new List<tk2dUIItem>();
 
 	public static void Build(int level)

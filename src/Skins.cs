@@ -12,11 +12,6 @@ public class BasicSkin : SkinAchievement
 			return Const.ACH_BASIC;
 		}
 	}
-	public override string ProductID {
-		get {
-			return string.Empty;
-		}
-	}
 	public override string LevelID {
 		get {
 			return Const.ACH_ANDROID_HANZO_LEVEL;

@@ -282,7 +282,7 @@ public class SceneryTests
 	}
 
 	[Fact]
-	public void GodModeKeepsTheLastLifeOnAWrongSwipe()
+	public void GodModeKeepsTheLastLifeWhenEnemiesReachThePlayer()
 	{
 		GameHost host = GameWith(level => level.godMode = true);
 		host.Run("press Play");

@@ -11,17 +11,12 @@ namespace DG.Tweening
 	public delegate T DOGetter<out T>();
 	public delegate void DOSetter<in T>(T pNewValue);
 
-	public enum Ease
-	{
-		Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic,
-		InQuart, OutQuart, InOutQuart, InQuint, OutQuint, InOutQuint, InExpo, OutExpo, InOutExpo,
-		InCirc, OutCirc, InOutCirc, InElastic, OutElastic, InOutElastic, InBack, OutBack, InOutBack,
-		InBounce, OutBounce, InOutBounce
-	}
+	/// <summary>The eases the game names, and the library's defaults: OutQuad for tweeners, Linear for sequences.</summary>
+	public enum Ease { Linear, OutQuad, InCubic, InOutQuint, InExpo, InOutExpo, InCirc, OutCirc, InElastic, InBounce }
 
-	public enum UpdateType { Normal, Late, Fixed }
+	public enum UpdateType { Normal }
 
-	public enum LogBehaviour { Default, Verbose, ErrorsOnly }
+	public enum LogBehaviour { ErrorsOnly }
 
 	public abstract class Tween
 	{
@@ -393,8 +388,7 @@ namespace DG.Tweening
 		{
 			switch (ease)
 			{
-				case Ease.InQuad: return t * t;
-				case Ease.OutQuad: case Ease.Unset: return t * (2 - t);
+				case Ease.OutQuad: return t * (2 - t);
 				case Ease.InCubic: return t * t * t;
 				case Ease.InOutQuint: return t < 0.5f ? 16 * t * t * t * t * t : 1 - (float)Math.Pow(-2 * t + 2, 5) / 2;
 				case Ease.InExpo: return t == 0 ? 0 : (float)Math.Pow(2, 10 * t - 10);

@@ -1,6 +1,6 @@
 // Stand-ins for the game's outside services, none of which is reached here: MasterAudio (plays nothing,
 // keeps the mute flag), Chartboost (one blank interstitial), Unity Ads (never
-// ready), Unity Analytics (records the events) and Prime31's Google Play billing (every purchase unpaid).
+// ready), Unity Analytics (prints the events) and Prime31's Google Play billing (every purchase unpaid).
 using System;
 using System.Collections.Generic;
 
@@ -81,7 +81,7 @@ namespace ChartboostSDK
 
 namespace UnityEngine.Advertisements
 {
-	public enum ShowResult { Failed, Skipped, Finished }
+	public enum ShowResult { Failed }
 
 	public class ShowOptions
 	{
@@ -92,14 +92,13 @@ namespace UnityEngine.Advertisements
 	/// <summary>Supported, but with no video inventory: never ready.</summary>
 	public static class Advertisement
 	{
-		public enum DebugLevel { NONE, ERROR, WARNING, INFO, DEBUG }
+		public enum DebugLevel { NONE }
 
 		public static DebugLevel debugLevel;
 		public static bool allowPrecache;
 		public static bool isSupported { get { return true; } }
-		public static bool isInitialized { get; private set; }
 
-		public static void Initialize(string appId, bool testMode) { isInitialized = true; }
+		public static void Initialize(string appId, bool testMode) { }
 		public static bool isReady() { return false; }
 
 		public static void Show(string zoneId, ShowOptions options)
@@ -119,16 +118,10 @@ namespace UnityEngine.Cloud.Analytics
 {
 	public static class UnityAnalytics
 	{
-		public static string projectId { get; private set; }
-
-		/// <summary>Every custom event sent, in order.</summary>
-		public static readonly List<KeyValuePair<string, IDictionary<string, object>>> Events = new List<KeyValuePair<string, IDictionary<string, object>>>();
-
-		public static void StartSDK(string appId) { projectId = appId; }
+		public static void StartSDK(string appId) { }
 
 		public static void CustomEvent(string customEventName, IDictionary<string, object> eventData)
 		{
-			Events.Add(new KeyValuePair<string, IDictionary<string, object>>(customEventName, eventData));
 			Console.Error.WriteLine("Analytics: " + customEventName + " " + string.Join(", ", eventData));
 		}
 	}
@@ -155,16 +148,13 @@ namespace Prime31
 
 public class GooglePurchase
 {
-	public enum GooglePurchaseState { Purchased, Canceled, Refunded }
+	public enum GooglePurchaseState { Purchased }
 
 	public string productId;
 	public GooglePurchaseState purchaseState;
 }
 
-public class GoogleSkuInfo
-{
-	public string productId;
-}
+public class GoogleSkuInfo { }
 
 public class IAPProduct
 {

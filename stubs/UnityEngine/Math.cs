@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine's value types and math helpers (Vector2/3/4, Quaternion, Color, Rect,
-// Bounds, Mathf, Random): only the members that the game, the host and the tests use.
+// Stand-in for the Unity engine's value types and math helpers: Vector2/3/4, Quaternion, Color, Rect, Bounds,
+// Mathf and Random.
 using System;
 
 namespace UnityEngine
@@ -89,7 +89,6 @@ namespace UnityEngine
 		public static Color red { get { return new Color(1, 0, 0); } }
 		public static Color green { get { return new Color(0, 1, 0); } }
 		public static Color white { get { return new Color(1, 1, 1); } }
-		public static Color black { get { return new Color(0, 0, 0); } }
 
 		public static bool operator ==(Color x, Color y) { return x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a; }
 		public static bool operator !=(Color x, Color y) { return !(x == y); }

@@ -191,7 +191,6 @@ namespace UnityEngine
 		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
 
 		public T GetComponent<T>() where T : class { return gameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 		public T[] GetComponents<T>() where T : class { return gameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() where T : class { return gameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() where T : class { return gameObject.GetComponentsInChildren<T>(); }
@@ -215,7 +214,6 @@ namespace UnityEngine
 			}
 		}
 
-		internal void SetEnabledSilently(bool value) { _enabled = value; }
 
 		internal override void CopyFrom(Component original) { _enabled = ((Behaviour)original)._enabled; }
 	}
