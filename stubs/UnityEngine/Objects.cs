@@ -214,7 +214,6 @@ namespace UnityEngine
 			}
 		}
 
-
 		internal override void CopyFrom(Component original) { _enabled = ((Behaviour)original)._enabled; }
 	}
 
