@@ -35,18 +35,12 @@ public class GameHost
 		switch (command)
 		{
 			case "tap":
-				Input.SetMouseDown(Centre);
-				Frames(1);
-				Input.SetMouseUp(Centre);
-				Frames(1);
+				Touch(Centre, Centre);
 				return string.Empty;
 			case "swipe":
 				Vector2 dir;
 				if (!Directions.TryGetValue(arg ?? string.Empty, out dir)) return "error: swipe up, down, left or right";
-				Input.SetMouseDown(Centre);
-				Frames(1);
-				Input.SetMouseUp(Centre + dir * 150f);
-				Frames(1);
+				Touch(Centre, Centre + dir * 150f);
 				return string.Empty;
 			case "hold":
 				if (!TryTime(arg, out seconds)) return "error: hold SECONDS";
@@ -66,10 +60,7 @@ public class GameHost
 				// release too, and the button clicks on the release.
 				Vector3 view = Camera.main.WorldToViewportPoint(button.transform.position);
 				Vector2 at = new Vector2(view.x * Screen.width, view.y * Screen.height);
-				Input.SetMouseDown(at);
-				Frames(1);
-				Input.SetMouseUp(at);
-				Frames(1);
+				Touch(at, at);
 				button.SimulateClick();
 				Frames(1);
 				return string.Empty;
@@ -105,6 +96,15 @@ public class GameHost
 	}
 
 	private void Wait(float seconds) { Frames((int)Math.Round(seconds / Engine.FrameStep)); }
+
+	/// <summary>A finger down at one place for a frame, then up at another for a frame: a tap, or a swipe.</summary>
+	private void Touch(Vector2 down, Vector2 up)
+	{
+		Input.SetMouseDown(down);
+		Frames(1);
+		Input.SetMouseUp(up);
+		Frames(1);
+	}
 
 	private void Frames(int n)
 	{
