@@ -427,8 +427,8 @@ public class MinionsController : MonoBehaviour, ILoadGameData, ILoadable, ISetPo
     {
         OneInputEnemy item = tf.GetComponent<OneInputEnemy>();
         item.onReturnToPool.AddListener -= OnReturnObject;
-        if (_activeItems.list.Contains(item))
-            ReturnActiveToPool(item, false);
+        if (_activeItems.list.Remove(item) && item is BossMinionEnemy)
+            _currentSpecial.MinionKilled(false);
         _seqListController.UnregisterItemDetection(item.ID);
         _pool.ReturnObjectToPool(tf.gameObject);
     }

@@ -185,11 +185,16 @@ public class PowerAndBossTests
 	[Fact]
 	public void RedSlowMotionAbilitySlowsTimeNearRedEnemies()
 	{
-		using (HostRun game = new HostRun(HostRun.SaveFile(9)))
+		using (HostRun game = new HostRun(HostRun.SaveFile(9), 3))
 		{
 			game.Do("press Play", "wait 1");
 			string s = game.Fight(60, true, x => HostRun.Enemies(x).Exists(e => e.Item1 == "SpecialEnemy" && e.Item4));
 			Assert.Contains("(slow motion)", s);
+			// The camera zooms in: an enemy that leaves the smaller view is pooled, and the slow motion holds.
+			string later = game.Do("wait 0.5", "show");
+			Assert.True(HostRun.Enemies(later).Count < HostRun.Enemies(s).Count);
+			Assert.Contains("(slow motion)", later);
+			Assert.DoesNotContain("(slow motion)", game.Do("swipe " + HostRun.Next(later).Item2, "wait 0.1", "show"));
 		}
 	}
 
