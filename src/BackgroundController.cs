@@ -74,6 +74,7 @@ public class BackgroundController : MonoBehaviour
 	
 	public void SetNewSky()
 	{
+		ClearSkies();
 		int index = UnityEngine.Random.Range( 0, weatherList.Length );
 		
 		if( _prevIndex2 == index )

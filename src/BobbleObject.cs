@@ -66,7 +66,7 @@ public class BobbleObject : MonoBehaviour,IPoolReturnable {
 		
 		_transform.localScale = _scale0;
 		SetPosition( startPos );
-		_transform.DOScale(new Vector3(0.5f,0.5f,0.5f), bouble_time ).SetEase(Ease.InBounce ).OnComplete(()=>OnComplete());
+		_transform.DOScale(new Vector3(0.5f,0.5f,0.5f), bouble_time ).SetEase(Ease.InBounce );
 		_transform.DOLocalMove(new Vector3(endPos.x,endPos.y,endPos.z), bouble_time,false).OnComplete(()=>OnComplete());
 	}
 	

@@ -51,7 +51,7 @@ public class ClipSpriteBar : SimpleBar {
 	}
 	
 	public override void Reset(){ 
-		_running 		= true; 
+		_running 		= false; 
 		
 		if( variationType == eVariationType.DECREASE ){ 
 			signal = 1;

@@ -204,6 +204,7 @@ public sealed class DataManager : MonoBehaviour
 				break;
 			}
 		}
+		_currentPlatform.OnAuthenticated.AddListener -= OnPlatformAuthenticated;
 		_currentPlatform.OnAuthenticated.AddListener += OnPlatformAuthenticated;
 	}
 	#region Event callbacks

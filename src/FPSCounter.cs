@@ -21,11 +21,11 @@ internal class FPSCounter : MonoBehaviour
 	private void Update()
 	{
 		_frameCount++;
-		// Refreshes four times per scaled second. Frames counted in that quarter are multiplied by
+		// Refreshes four times per real second, whatever the time scale. Frames counted in that quarter are multiplied by
 		// 4, e.g. 15 frames → 60 FPS.
-		if ((double)(Time.time * Time.timeScale) > _nextUpdate)
+		if ((double)Time.realtimeSinceStartup > _nextUpdate)
 		{
-			_nextUpdate = (double)(Time.time * Time.timeScale) + 1.0 / (double)_updateRate;
+			_nextUpdate = (double)Time.realtimeSinceStartup + 1.0 / (double)_updateRate;
 			_fps = (float)_frameCount * _updateRate;
 			_frameCount = 0;
 		}

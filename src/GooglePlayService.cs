@@ -48,7 +48,7 @@ public sealed class GooglePlayService : OnlineServicePlatform
 				foreach (var s in a.Values) {
 					if (s.Id == (v as SkinAchievement).GameServiceID) {
 						found = true;
-						progress = s.CurrentSteps / s.TotalSteps ;
+						progress = 100f * s.CurrentSteps / s.TotalSteps ;
 						
 						if (!(v as SkinAchievement).Completed && s.IsUnlocked) {
 							(v as SkinAchievement).PercentCompleted = 100;

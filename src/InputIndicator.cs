@@ -52,6 +52,7 @@ public class InputIndicator : MonoBehaviour {
 	}
 
 	public virtual void ShowDetection( bool val ){ 
+		_transform.DOKill();
 		_transform.localScale 		    = Vector3.one;
 		_touchSprite.renderer.enabled   = true;
 		_indicatorBack.renderer.enabled = val;	

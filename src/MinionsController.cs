@@ -309,7 +309,8 @@ public class MinionsController : MonoBehaviour, ILoadGameData, ILoadable, ISetPo
         if (nemesisActive)
             return;
         _spawning = !val;
-        boss.bossName = GetNewBossNameData();
+        if (val)
+            boss.bossName = GetNewBossNameData();
         boss.gameObject.SetActive(val);
         
         if (val)
@@ -427,6 +428,7 @@ public class MinionsController : MonoBehaviour, ILoadGameData, ILoadable, ISetPo
     {
         OneInputEnemy item = tf.GetComponent<OneInputEnemy>();
         item.onReturnToPool.AddListener -= OnReturnObject;
+        item.onTypeChanged.AddListener -= OnSeqTouchTypeChanged;
         if (_activeItems.list.Remove(item) && item is BossMinionEnemy)
             _currentSpecial.MinionKilled(false);
         _seqListController.UnregisterItemDetection(item.ID);

@@ -46,7 +46,7 @@ public class ParallaxMovement : MonoBehaviour
 		_cameraYMove = _cameraTransf.position.y - _lastCameraY;
 		float x = (lockedXfromCam ? _transform.position.x : (_transform.position.x + _cameraXMove * _parallaxAmount * xStrength));
 		float y = (lockedYfromCam ? _transform.position.y : (_transform.position.y + _cameraYMove * _parallaxAmount * yStrength));
-		_transform.localPosition = new Vector3(x, y, _transform.position.z);
+		_transform.position = new Vector3(x, y, _transform.position.z);
 		// Store the camera position so the next frame applies only new movement.
 		_lastCameraX = _cameraTransf.position.x;
 		_lastCameraY = _cameraTransf.position.y;

@@ -400,7 +400,7 @@ public class PlayerController : MonoBehaviour,ICachable, ILoadGameData, ISetPowe
 					_activeTween = _tf.DOLocalMoveY(endY, jumpAnimSpeed).SetEase(Ease.InExpo).OnComplete(OnJumpComplete);
 			}
 
-			_posState = _tf.localPosition.x == _startX ? ePlayerPosState.GROUNDED : ePlayerPosState.AERIAL;
+			_posState = (_useSuperDashing && enemyPos != Const.VEC3_NULL ? enemyPos.x : _tf.localPosition.x) == _startX ? ePlayerPosState.GROUNDED : ePlayerPosState.AERIAL;
 		}
 		else 
 		{
@@ -513,6 +513,7 @@ public class PlayerController : MonoBehaviour,ICachable, ILoadGameData, ISetPowe
 		
 	void PlayDeathAnimation()
 	{
+		_dying = false;
 		AbilityCooldown = true;
 		_animator.Play(PlayerAnimFactory.DEATH);
 		_endY = _tf.localPosition.y;
@@ -576,7 +577,7 @@ public class PlayerController : MonoBehaviour,ICachable, ILoadGameData, ISetPowe
             {
                 _activeTween.Kill();
             }
-            _activeTween = _tf.DOLocalMoveX(powerXpos, jumpAnimSpeed).SetEase(Ease.InOutQuint);
+            _activeTween = _tf.DOLocalMoveX(powerXpos, jumpAnimSpeed).SetEase(Ease.InOutQuint).OnComplete(() => { if (_dying) PlayDeathAnimation(); });
         }
         else
         {
@@ -585,7 +586,7 @@ public class PlayerController : MonoBehaviour,ICachable, ILoadGameData, ISetPowe
             {
                 _activeTween.Kill();
             }
-            _activeTween = _tf.DOLocalMoveX(_startX, jumpAnimSpeed).SetEase(Ease.InOutQuint);
+            _activeTween = _tf.DOLocalMoveX(_startX, jumpAnimSpeed).SetEase(Ease.InOutQuint).OnComplete(() => { if (_dying) PlayDeathAnimation(); });
         }
     }
     #endregion Methods

@@ -61,7 +61,7 @@ public class PointsController : MonoBehaviour
         if (saveData.lastScore > saveData.highScore)
         {
             saveData.highScore = saveData.lastScore;
-            OnNewHighscore.Dispatch(_points);
+            OnNewHighscore.Dispatch(saveData.highScore);
         }
 
         OnScoreDataUpdated.Dispatch(scoreTemp,saveData.lastScore, pointMultiplier, saveData.highScore);

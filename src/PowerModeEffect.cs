@@ -74,6 +74,7 @@ public class PowerModeEffect : MonoBehaviour
 
 	public void HidePower()
 	{
+		_powerForegroundTransform.DOKill();
 		_powerShake.StopShaking();
 		Utils.FadeOutSprite(_powerForeground, duration:0.2f);
 	}

@@ -29,7 +29,7 @@ public class ProbabilityFactory : Factory
             _probs[i] = new ProbValues(prefabDataList[i].spawnProbability, i);
         }
 
-        if (total != 1)
+        if (Mathf.Abs(total - 1f) > 0.0001f)
         {
             Utils.Log("WARNING : Total probability != 100");
         }
@@ -51,9 +51,9 @@ public class ProbabilityFactory : Factory
         Vector3 p = CalcNewPosition();
 
         Vector3 p2 = Camera.main.WorldToViewportPoint(p);
-        // Rerolls until |x| or |y| reaches 1 in viewport units. If the square lies entirely inside
-        // that range, the loop never ends.
-        while (Mathf.Abs(p2.x) < 1 && Mathf.Abs(p2.y) < 1)
+        // Rerolls while the point is on screen (viewport 0..1 on both axes). If the square lies
+        // entirely on screen, the loop never ends.
+        while (p2.x >= 0 && p2.x <= 1 && p2.y >= 0 && p2.y <= 1)
         {
             p = CalcNewPosition();
             p2 = Camera.main.WorldToViewportPoint(p);

@@ -20,11 +20,11 @@ public class ShakeIt : MonoBehaviour
 
 	private bool _active;
 
-	private float _stopThreshold;
+	private float _stopThreshold = 0.04f;
 
 	private Transform _transform;
 
-	private float _frequencyBias;
+	private float _frequencyBias = Mathf.PI / 2f;
 
 	private void Start()
 	{
@@ -76,6 +76,7 @@ public class ShakeIt : MonoBehaviour
 	public void StopShaking()
 	{
 		_currentPos.x = _originalPos.x;
+		_currentPos.y = _originalPos.y;
 		_currentPos.z = _originalPos.z;
 		_active = false;
 		_transform.position = _currentPos;

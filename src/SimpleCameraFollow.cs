@@ -39,8 +39,8 @@ public class SimpleCameraFollow : MonoBehaviour
 		{
 			// smoothValue is the fraction of the remaining gap closed each frame: 0.25 moves a
 			// quarter of the way, 1 snaps. A locked axis keeps the camera's current value.
-			_targetX = (lockX ? _transform.position.x : ((!(smoothValue > 0f)) ? target.position.x : Mathf.Lerp(_targetX, target.position.x + offset.x, smoothValue)));
-			_targetY = (lockY ? _transform.position.y : ((!(smoothValue > 0f)) ? target.position.y : Mathf.Lerp(_targetY, target.position.y + offset.y, smoothValue)));
+			_targetX = (lockX ? _transform.position.x : ((!(smoothValue > 0f)) ? target.position.x + offset.x : Mathf.Lerp(_targetX, target.position.x + offset.x, smoothValue)));
+			_targetY = (lockY ? _transform.position.y : ((!(smoothValue > 0f)) ? target.position.y + offset.y : Mathf.Lerp(_targetY, target.position.y + offset.y, smoothValue)));
 			_transform.position = new Vector3(_targetX, _targetY, _transform.position.z);
 		}
 	}

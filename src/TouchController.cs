@@ -24,6 +24,7 @@ public class TouchController : MonoBehaviour
     private bool _pressDispatched = false;
     private Vector2 _v2 = Vector2.zero;
     private static float _lastInputTime;
+    private static float _inputInterval;
 
     private void Awake()
     {
@@ -60,7 +61,8 @@ public class TouchController : MonoBehaviour
         {
             _press = false;
 
-            _lastInputTime = Time.timeSinceLevelLoad - _lastInputTime;
+            _inputInterval = Time.timeSinceLevelLoad - _lastInputTime;
+            _lastInputTime = Time.timeSinceLevelLoad;
 
             _v2 = Input.mousePosition;
 
@@ -83,7 +85,7 @@ public class TouchController : MonoBehaviour
                 _direction /= TimeManager.deltaTime;
 
             OnSwipe.Dispatch(_direction, GetTouchType(_direction), false);
-            _direction = startPos = Vector2.zero;
+            startPos = Vector2.zero;
             _directionChosen = false;
         }
     }
@@ -97,7 +99,8 @@ public class TouchController : MonoBehaviour
     {
         _prevDirection = _direction;
 
-        _lastInputTime = Time.timeSinceLevelLoad - _lastInputTime;
+        _inputInterval = Time.timeSinceLevelLoad - _lastInputTime;
+        _lastInputTime = Time.timeSinceLevelLoad;
 
         if (touchType == eTouchType.USER_CLICK)
         {
@@ -154,7 +157,7 @@ public class TouchController : MonoBehaviour
         // going horizontal here.
         if (Mathf.Abs(vec.magnitude) <= minClickMagnitude)
         {
-            if (doubleClickEnabled && _lastInputTime <= minTimeDoubleTap &&
+            if (doubleClickEnabled && _inputInterval <= minTimeDoubleTap &&
                 Mathf.Abs(_prevDirection.magnitude) <= minClickMagnitude)
                 return eTouchType.USER_DOUBLE_CLICK;
             else

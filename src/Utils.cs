@@ -227,7 +227,7 @@ public static class Utils {
         float tmp = 0f;
         for (var i = 0; i < percentages.Length; i++) {
             tmp += percentages[i].prob;
-            if (tmp > rnd) {
+            if (tmp > rnd || i == percentages.Length - 1) {
                 return percentages[i].index;
             }
         }
@@ -247,7 +247,7 @@ public static class Utils {
         float tmp = 0f;
         for (var i = 0; i < percentages.Count; i++) {
             tmp += percentages[i].prob;
-            if (tmp > rnd) {
+            if (tmp > rnd || i == percentages.Count - 1) {
                 return percentages[i].index;
             }
         }

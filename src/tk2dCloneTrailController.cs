@@ -21,7 +21,7 @@ public class tk2dCloneTrailController : MonoBehaviour
 	private void Awake()
 	{
 		_transform = transform;
-		_previousPos = _transform.localPosition;
+		_previousPos = _transform.position;
 		_sprite = GetComponent<tk2dBaseSprite>();
 		
 		for(int i = 0; i < numTrails; i++)
@@ -56,7 +56,7 @@ public class tk2dCloneTrailController : MonoBehaviour
 			_vel.y = 0;
 		}
 		
-		_previousPos = _transform.localPosition;
+		_previousPos = _transform.position;
 		
 		for(int i = 0; i < numTrails; i++)
 		{

@@ -104,6 +104,36 @@ public class PartsTests
 	}
 
 	[Fact]
+	public void TouchControllerTellsADoubleTapFromSlowTapsAndFromATapAfterASwipe()
+	{
+		EngineScene.Fresh();
+		TouchController touch = new GameObject("Touch").AddComponent<TouchController>();
+		List<eTouchType> sent = new List<eTouchType>();
+		touch.OnSwipe.AddListener += args => sent.Add((eTouchType)args[1]);
+		Action<float, int> release = (dy, wait) =>
+		{
+			EngineScene.Frames(wait);
+			Input.SetMouseDown(new Vector2(100, 100));
+			EngineScene.Frames(1);
+			Input.SetMouseUp(new Vector2(100, 100 + dy));
+			EngineScene.Frames(1);
+		};
+		TouchController.doubleClickEnabled = true;
+		try
+		{
+			release(0, 60);
+			release(0, 60);
+			release(0, 60);
+			release(0, 4);
+			release(60, 60);
+			release(0, 4);
+		}
+		finally { TouchController.doubleClickEnabled = false; }
+		Assert.Equal(new[] { eTouchType.USER_CLICK, eTouchType.USER_CLICK, eTouchType.USER_CLICK, eTouchType.USER_DOUBLE_CLICK,
+			eTouchType.USER_SWIPE_UP, eTouchType.USER_CLICK }, sent);
+	}
+
+	[Fact]
 	public void TimeControllerPausesAndResumesGameTime()
 	{
 		EngineScene.Fresh();
@@ -201,6 +231,16 @@ public class PartsTests
 		EngineScene.Frames(30);
 		Assert.Equal(0f, bar.GetScale());
 		Assert.True(full);
+		// Reset leaves a filling bar at its start until Run.
+		bool empty = false;
+		bar.onMinReached.AddListener += a => empty = true;
+		bar.variationType = eVariationType.INCREASE;
+		bar.Reset();
+		EngineScene.Frames(5);
+		Assert.False(empty);
+		bar.Run();
+		EngineScene.Frames(45);
+		Assert.True(empty);
 	}
 
 	[Fact]

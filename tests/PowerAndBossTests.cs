@@ -185,7 +185,7 @@ public class PowerAndBossTests
 	[Fact]
 	public void RedSlowMotionAbilitySlowsTimeNearRedEnemies()
 	{
-		using (HostRun game = new HostRun(HostRun.SaveFile(9), 3))
+		using (HostRun game = new HostRun(HostRun.SaveFile(9), 8))
 		{
 			game.Do("press Play", "wait 1");
 			string s = game.Fight(60, true, x => HostRun.Enemies(x).Exists(e => e.Item1 == "SpecialEnemy" && e.Item4));

@@ -20,6 +20,7 @@ public class LevelRulesTests
 	}
 }
 
+[Collection("Engine")]
 public class TouchRulesTests
 {
 	[Fact]

@@ -32,7 +32,8 @@ public class SceneryTests
 			previous = front;
 			bool raining = bg.skySprite.spriteName == "rain";
 			Assert.Equal(raining ? 14f : 55f, bg.moon.localPosition.y);
-			if (raining) Assert.True(rain.isPlaying && rain.gameObject.activeSelf);
+			Assert.Equal(raining, rain.gameObject.activeSelf);
+			if (raining) Assert.True(rain.isPlaying);
 		}
 		bg.backgroundBaseNames = new[] { "skin3" };
 		for (int i = 0; i < 4; i++)
@@ -130,6 +131,17 @@ public class SceneryTests
 		top.AddComponent<StartRelativePos>().y_var = -40f;
 		top.SetActive(true);
 		Assert.Equal(100 + 480 - 40, top.transform.localPosition.y);
+		// A layer under a raised parent moves by the same amount from where it stands.
+		GameObject raised = new GameObject("Raised");
+		raised.transform.localPosition = new Vector3(0, 300, 0);
+		GameObject child = new GameObject("Child");
+		child.transform.parent = raised.transform;
+		child.transform.localPosition = new Vector3(0, 0, 90);
+		child.AddComponent<ParallaxMovement>();
+		EngineScene.Frames(1);
+		cam.transform.localPosition = new Vector3(50, 200, -10);
+		EngineScene.Frames(1);
+		Assert.Equal(new Vector3(0, 10, 90), child.transform.localPosition);
 	}
 
 	[Fact]
@@ -147,7 +159,9 @@ public class SceneryTests
 	{
 		EngineScene.Fresh();
 		GameObject trailPrefab = EngineScene.Prefab("Trail", go => go.AddComponent<tk2dSprite>());
-		GameObject player = EngineScene.Sprite("Player");
+		GameObject tower = new GameObject("Tower");
+		tower.transform.localPosition = new Vector3(0, 500, 0);
+		GameObject player = EngineScene.Sprite("Player", tower.transform);
 		player.SetActive(false);
 		tk2dCloneTrailController trail = player.AddComponent<tk2dCloneTrailController>();
 		trail.childPrefab = trailPrefab;
@@ -199,6 +213,70 @@ public class SceneryTests
 		Assert.InRange(furthest, 4f, 8f);
 		EngineScene.Frames(60);
 		Assert.InRange(cam.transform.position.x, -0.4f, 0.4f);
+
+		// A shake made at run time, with the editor's defaults never set, starts at rest, settles and can be stopped.
+		GameObject foreground = EngineScene.Sprite("Foreground", null, 0, 100);
+		ShakeIt settle = foreground.AddComponent<ShakeIt>();
+		EngineScene.Frames(1);
+		settle.StartShaking(0.2f, 40f, 8f);
+		EngineScene.Frames(1);
+		Assert.InRange(foreground.transform.position.y, 98f, 102f);
+		EngineScene.Frames(60);
+		Assert.Equal(100f, foreground.transform.position.y);
+		settle.StartShaking(5f);
+		EngineScene.Frames(3);
+		settle.StopShaking();
+		Assert.Equal(100f, foreground.transform.position.y);
+	}
+
+	[Fact]
+	public void APointsBobbleRisesAndGoesBackToItsPoolOnce()
+	{
+		EngineScene.Fresh();
+		GameObject go = new GameObject("Bobble");
+		go.AddComponent<tk2dTextMesh>();
+		EngineScene.Sprite("Back", go.transform);
+		BobbleObject bobble = go.AddComponent<BobbleObject>();
+		bobble.states = new[] { new BobbleState { color = Color.white, scale = 1f } };
+		int returned = 0;
+		bobble.onReturnToPool.AddListener += a => returned++;
+		bobble.ShowBobble("+50", Vector3.zero, new Vector3(0, 40, 0), 0);
+		EngineScene.Frames(150);
+		Assert.Equal(new Vector3(0, 40, 0), go.transform.localPosition);
+		Assert.Equal(1, returned);
+	}
+
+	[Fact]
+	public void AnArrowShownAgainWhileHidingStaysShown()
+	{
+		EngineScene.Fresh();
+		GameObject go = new GameObject("Arrow");
+		EngineScene.Sprite("Indicator", go.transform);
+		EngineScene.Sprite("IndicatorBack", go.transform);
+		InputIndicator arrow = go.AddComponent<InputIndicator>();
+		arrow.Hide(true);
+		EngineScene.Frames(10);
+		arrow.ShowDetection(true);
+		EngineScene.Frames(60);
+		Assert.True(arrow.fronSprite.GetComponent<Renderer>().enabled);
+		Assert.Equal(1.7f, go.transform.localScale.x, 2);
+	}
+
+	[Fact]
+	public void ASingletonLookedUpBeforeItWakesKeepsItsObject()
+	{
+		EngineScene.Fresh();
+		DebugText early = null;
+		Engine.sceneBuilder = level =>
+		{
+			new GameObject("Debug").AddComponent<DebugText>();
+			early = DebugText.Instance;
+		};
+		Engine.LoadLevelNow(0);
+		EngineScene.Frames(2);
+		Assert.NotNull(early);
+		Assert.Same(early, DebugText.Instance);
+		Assert.NotNull(GameObject.Find("Debug"));
 	}
 
 	[Fact]
@@ -279,6 +357,18 @@ public class SceneryTests
 			Assert.DoesNotContain("interstitial", printed.ToString());
 		}
 		finally { IAP.androidPurchasedItems.Clear(); }
+	}
+
+	[Fact]
+	public void LoadingTheSceneUsesNoBossNameAndSignInTakesTheServicesFurtherProgress()
+	{
+		Engine.Reset();
+		GameManager.state = eGameState.MENU;
+		GooglePlayGames.PlayGamesPlatform.Activate();
+		Social.ReportProgress(Const.ACH_ANDROID_NEO_HANZO, 50, ok => { });
+		new GameHost(HostRun.SaveFile(0, highScore: 0, kills: 0, bossKills: 0, powerUses: 0), 7);
+		Assert.All(GameSettings.Instance.bossNames, b => Assert.Equal(0, b.timesChosen));
+		Assert.Equal(50, DataManager.Instance.GetComponent<NeoHanzoSkin>().PercentCompleted);
 	}
 
 	[Fact]
