@@ -28,7 +28,7 @@ public class SimpleBullet : MonoBehaviour
 	public void StartAnim ()
 	{
 		tf.renderer.enabled = true;
-		tf.SetLocalX ( 0f );
+		tf.SetLocalX ( startX );
 		if ( _activeTween != null )
 		{
 			if (_activeTween.IsActive() || _activeTween.IsPlaying () )
