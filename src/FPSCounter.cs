@@ -23,10 +23,10 @@ internal class FPSCounter : MonoBehaviour
 		_frameCount++;
 		// Refreshes four times per real second, whatever the time scale. Frames counted in that quarter are multiplied by
 		// 4, e.g. 15 frames → 60 FPS.
-		if ((double)Time.realtimeSinceStartup > _nextUpdate)
+		if (Time.realtimeSinceStartup > _nextUpdate)
 		{
-			_nextUpdate = (double)Time.realtimeSinceStartup + 1.0 / (double)_updateRate;
-			_fps = (float)_frameCount * _updateRate;
+			_nextUpdate = Time.realtimeSinceStartup + 1.0 / _updateRate;
+			_fps = _frameCount * _updateRate;
 			_frameCount = 0;
 		}
 		_label.text = "FPS: " + _fps;

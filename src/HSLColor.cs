@@ -31,22 +31,22 @@ public struct HSLColor {
     public static HSLColor FromRGBA(Color c) {
         float h, s, l;
         float a = c.a;
-        float num = Mathf.Min(Mathf.Min(c.r, c.g), c.b);
-        float num2 = Mathf.Max(Mathf.Max(c.r, c.g), c.b);
-        l = (num + num2) / 2f;
-        if (num == num2) {
+        float min = Mathf.Min(Mathf.Min(c.r, c.g), c.b);
+        float max = Mathf.Max(Mathf.Max(c.r, c.g), c.b);
+        l = (min + max) / 2f;
+        if (min == max) {
             s = 0f;
             h = 0f;
         } else {
-            float num3 = num2 - num;
-            s = (l <= 0.5f) ? (num3 / (num2 + num)) : (num3 / (2f - (num2 + num)));
+            float delta = max - min;
+            s = (l <= 0.5f) ? (delta / (max + min)) : (delta / (2f - (max + min)));
             h = 0f;
-            if (c.r == num2) {
-                h = (c.g - c.b) / num3;
-            } else if (c.g == num2) {
-                h = 2f + (c.b - c.r) / num3;
-            } else if (c.b == num2) {
-                h = 4f + (c.r - c.g) / num3;
+            if (c.r == max) {
+                h = (c.g - c.b) / delta;
+            } else if (c.g == max) {
+                h = 2f + (c.b - c.r) / delta;
+            } else if (c.b == max) {
+                h = 4f + (c.r - c.g) / delta;
             }
             h = Mathf.Repeat(h * 60f, 360);
         }
@@ -56,36 +56,32 @@ public struct HSLColor {
     public Color ToRGBA() {
         float r, g, b;
         float a = this.a;
-        float num;
-        float num2 = (l <= 0.5f)
+        float max = (l <= 0.5f)
             ? (l * (1f + s))
             : (l + s - l * s);
-        num = 2f * l - num2;
+        float min = 2f * l - max;
         if (s == 0f) {
-            float num5 = l;
-            b = num5;
-            g = num5;
-            r = num5;
+            r = g = b = l;
         } else {
-            r = Value(num, num2, h + 120f);
-            g = Value(num, num2, h);
-            b = Value(num, num2, h - 120f);
+            r = Value(min, max, h + 120f);
+            g = Value(min, max, h);
+            b = Value(min, max, h - 120f);
         }
         return new Color(r, g, b, a);
     }
 
-    private static float Value(float n1, float n2, float hue) {
+    private static float Value(float min, float max, float hue) {
         hue = Mathf.Repeat(hue, 360f);
         if (hue < 60f) {
-            return n1 + (n2 - n1) * hue / 60f;
+            return min + (max - min) * hue / 60f;
         }
         if (hue < 180f) {
-            return n2;
+            return max;
         }
         if (hue < 240f) {
-            return n1 + (n2 - n1) * (240f - hue) / 60f;
+            return min + (max - min) * (240f - hue) / 60f;
         }
-        return n1;
+        return min;
     }
 
     public static implicit operator HSLColor(Color src) {

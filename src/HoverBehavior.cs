@@ -18,13 +18,13 @@ public class HoverBehavior : MonoBehaviour
 
 	private Transform _transform;
 
-	protected static int[] numbers = new int[2] { -1, 1 };
+	protected static int[] signs = new int[] { -1, 1 };
 
 	private void Awake()
 	{
 		// A random ±1 flips both offsets, so instances don't all start moving the same way.
-		_signal = numbers[Random.Range(0, numbers.Length)];
-		_transform = base.transform;
+		_signal = signs[Random.Range(0, signs.Length)];
+		_transform = transform;
 	}
 
 	private void Update()
@@ -37,8 +37,8 @@ public class HoverBehavior : MonoBehaviour
 		// kept.
 		_counter += hoverSpeed * Time.deltaTime;
 		Vector3 localPosition = _transform.localPosition;
-		localPosition.x += (float)_signal * hoverRadius * Mathf.Sin(_counter);
-		localPosition.y += (float)_signal * hoverRadius * Mathf.Cos(_counter);
+		localPosition.x += _signal * hoverRadius * Mathf.Sin(_counter);
+		localPosition.y += _signal * hoverRadius * Mathf.Cos(_counter);
 		_transform.localPosition = localPosition;
 		// Wrapping after a full turn keeps the angle small.
 		if (_counter >= _twoPI)

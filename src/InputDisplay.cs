@@ -16,11 +16,11 @@ public class InputDisplay : MonoBehaviour
 	{
 		// Child names must match exactly. A missing child leaves a null, and HideIndicators then
 		// throws.
-		_swipeUSp = base.transform.FindChild("swipeU");
-		_swipeDSp = base.transform.FindChild("swipeD");
-		_swipeLSp = base.transform.FindChild("swipeL");
-		_clickSp = base.transform.FindChild("click");
-		_swipeRSp = base.transform.FindChild("swipeR");
+		_swipeUSp = transform.FindChild("swipeU");
+		_swipeDSp = transform.FindChild("swipeD");
+		_swipeLSp = transform.FindChild("swipeL");
+		_clickSp = transform.FindChild("click");
+		_swipeRSp = transform.FindChild("swipeR");
 		HideIndicators();
 		GameManager.Instance.touchController.OnSwipe.AddListener += OnInput;
 	}
@@ -28,11 +28,11 @@ public class InputDisplay : MonoBehaviour
 	private void OnInput(params object[] args)
 	{
 		// args[1] must hold a boxed int or an int-based enum; anything else makes the cast throw.
-		eTouchType eTouchType = (eTouchType)(int)args[1];
+		eTouchType touchType = (eTouchType)(int)args[1];
 		// Hide everything first so only the latest input shows. Unlisted types leave all
 		// indicators hidden.
 		HideIndicators();
-		switch (eTouchType)
+		switch (touchType)
 		{
 		case eTouchType.USER_CLICK:
 			_clickSp.renderer.enabled = true;

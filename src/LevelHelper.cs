@@ -36,9 +36,9 @@ public static class LevelHelper
 	/// </summary>
 	public static float GetLevelProgress(int currentLevel, int currentXP)
 	{
-		int xPForLevel = GetXPForLevel(currentLevel);
-		int xPForLevel2 = GetXPForLevel(currentLevel + 1);
-		return Mathf.Max((float)(currentXP - xPForLevel) / (float)(xPForLevel2 - xPForLevel), 0f);
+		int levelXP = GetXPForLevel(currentLevel);
+		int nextLevelXP = GetXPForLevel(currentLevel + 1);
+		return Mathf.Max((float)(currentXP - levelXP) / (nextLevelXP - levelXP), 0f);
 	}
 
 	/// <summary>
@@ -74,7 +74,7 @@ public static class LevelHelper
 	/// </summary>
 	public static int GetLevelByXP(int xp)
 	{
-		float f = ((float)_levelTwoXP + Mathf.Sqrt(_levelTwoXP * _levelTwoXP + _levelTwoXP * 4 * xp)) / (float)(2 * _levelTwoXP);
+		float f = (_levelTwoXP + Mathf.Sqrt(_levelTwoXP * _levelTwoXP + _levelTwoXP * 4 * xp)) / (2 * _levelTwoXP);
 		return Mathf.FloorToInt(f);
 	}
 

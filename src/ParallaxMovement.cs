@@ -26,13 +26,13 @@ public class ParallaxMovement : MonoBehaviour
 
 	private void Start()
 	{
-		_transform = base.transform;
+		_transform = transform;
 		_cameraTransf = Camera.main.transform;
 		// Parallax factor = camera distance / far clip plane. At 100 units away with a far plane
 		// of 1000, the layer moves 0.1 of the camera's movement, times the axis strength.
-		float num = _cameraTransf.position.z - base.transform.position.z;
-		num = ((num > 0f) ? num : (0f - num));
-		_parallaxAmount = num / Camera.main.farClipPlane;
+		float distance = _cameraTransf.position.z - transform.position.z;
+		distance = ((distance > 0f) ? distance : -distance);
+		_parallaxAmount = distance / Camera.main.farClipPlane;
 		_lastCameraX = _cameraTransf.position.x;
 		_lastCameraY = _cameraTransf.position.y;
 	}

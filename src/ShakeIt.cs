@@ -28,7 +28,7 @@ public class ShakeIt : MonoBehaviour
 
 	private void Start()
 	{
-		_transform = base.transform;
+		_transform = transform;
 	}
 
 	/// <summary>
@@ -94,8 +94,8 @@ public class ShakeIt : MonoBehaviour
 		{
 			// The unshaken axis follows the transform, so other movement on it is kept.
 			_currentPos.y = _transform.position.y;
-			float num2 = amplitude * Mathf.Cos(_frequencyBias + frequency * _elapsedTime);
-			_currentPos.x = _originalPos.x + num2;
+			float offset = amplitude * Mathf.Cos(_frequencyBias + frequency * _elapsedTime);
+			_currentPos.x = _originalPos.x + offset;
 			_elapsedTime += Time.deltaTime;
 			// After totalTime the shake keeps going until the offset drops below _stopThreshold ×
 			// amplitude (0.04 × 0.1 = 0.004 with defaults), which avoids a visible jump.
@@ -110,8 +110,8 @@ public class ShakeIt : MonoBehaviour
 				_active = false;
                 break;
 			}
-			float num3 = ((num2 > 0f) ? num2 : (0f - num2));
-			if (num3 / amplitude < _stopThreshold)
+			float absOffset = ((offset > 0f) ? offset : -offset);
+			if (absOffset / amplitude < _stopThreshold)
 			{
 				_currentPos.x = _originalPos.x;
 				_active = false;
@@ -121,8 +121,8 @@ public class ShakeIt : MonoBehaviour
 		case eShakeAxis.Y_AXIS:
 		{
 			_currentPos.x = _transform.position.x;
-			float num = amplitude * Mathf.Cos(_frequencyBias + frequency * _elapsedTime);
-			_currentPos.y = _originalPos.y + num;
+			float offset = amplitude * Mathf.Cos(_frequencyBias + frequency * _elapsedTime);
+			_currentPos.y = _originalPos.y + offset;
 			_elapsedTime += Time.deltaTime;
 			if (!(_elapsedTime > totalTime))
 			{
@@ -134,8 +134,8 @@ public class ShakeIt : MonoBehaviour
 				_active = false;
                 break;
 			}
-			float num4 = ((num > 0f) ? num : (0f - num));
-			if (num4 / amplitude < _stopThreshold)
+			float absOffset = ((offset > 0f) ? offset : -offset);
+			if (absOffset / amplitude < _stopThreshold)
 			{
 				_currentPos.y = _originalPos.y;
 				_active = false;

@@ -26,7 +26,7 @@ public class SimpleCameraFollow : MonoBehaviour
 
 	private void Awake()
 	{
-		_transform = base.transform;
+		_transform = transform;
 		_camera = GetComponent<Camera>();
 		_tk2dCam = _transform.GetComponent<tk2dCamera>();
 		// Reset reads target, so target must be assigned before Awake or this throws.
