@@ -24,7 +24,7 @@ public class BackgroundController : MonoBehaviour
 	private const string 			_backSuffix = "_back";
 	
 	private static int 				_prevIndex;
-	private static int				_prevIndex2;
+	private static int				_prevSkyIndex;
 	
 	private static float 			_upMoonPos = 55;
 	private static float 			_downMoonPos = 14;
@@ -77,7 +77,7 @@ public class BackgroundController : MonoBehaviour
 		ClearSkies();
 		int index = UnityEngine.Random.Range( 0, weatherList.Length );
 		
-		if( _prevIndex2 == index )
+		if( _prevSkyIndex == index )
 		{
 			index++;
 			
@@ -88,13 +88,13 @@ public class BackgroundController : MonoBehaviour
 		if(backgroundBaseNames[_prevIndex] == "skin3" && weatherList[index].weatherPS != null)
 		{
 			skySprite.SetSprite( weatherList[0].skinName );
-			_prevIndex2 	= 0;
+			_prevSkyIndex 	= 0;
 			Utils.SetLocalY( moon, _upMoonPos);
 			return;
 		}
 		
 		skySprite.SetSprite( weatherList[index].skinName );
-		_prevIndex2		= index;
+		_prevSkyIndex		= index;
 		Utils.SetLocalY( moon, _upMoonPos );
 		
 		if ( weatherList[index].weatherPS != null)

@@ -65,10 +65,10 @@ public class ByteReader
 			string text = ReadLine();
 			if (text == null) break;
 			if(text.StartsWith("//")) continue;
-			string[] split1 = text.Split(split, 2, System.StringSplitOptions.RemoveEmptyEntries);
-			if (split1.Length == 2) {
-				string key = split1[0].Trim();
-				string val = split1[1].Trim().Replace("\\n", "\n");
+			string[] keyValue = text.Split(split, 2, System.StringSplitOptions.RemoveEmptyEntries);
+			if (keyValue.Length == 2) {
+				string key = keyValue[0].Trim();
+				string val = keyValue[1].Trim().Replace("\\n", "\n");
 				dict[key] = val;
 			}
 		}

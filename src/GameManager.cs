@@ -29,14 +29,12 @@ public class GameManager : MonoBehaviour, ILoadGameData
 	private FlashEffect 			_flashEffect;
 	
 	private eInputResult 			_result;
-	private float 					_tempFloat;
-	private Vector3					_tempVec2;
 	private Vector3					_tempVec3;
 	
 	private GameObject	_floor;
 	private GameObject	_floorBackground;
 	private bool		_slowmo;
-	private bool 		_pp;
+	private bool 		_powerPush;
 	private bool		_fastPowerModeActive;
 	private bool 		_dashExtraPoints;
 	
@@ -69,10 +67,10 @@ public class GameManager : MonoBehaviour, ILoadGameData
 	
 	public bool PowerPush 
 	{
-		get { return _pp; }
+		get { return _powerPush; }
 		set
 		{
-			_pp = value;
+			_powerPush = value;
 			if ( value )
 				_touchController.OnPress.AddListener += OnPress;
 			else

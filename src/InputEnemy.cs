@@ -52,13 +52,13 @@ public class InputEnemy : MonoBehaviour, IPoolReturnable
 
 	}
 
-	protected void OnAnimationCompleted ( tk2dSpriteAnimator arg1, tk2dSpriteAnimationClip arg2)
+	protected void OnAnimationCompleted ( tk2dSpriteAnimator animator, tk2dSpriteAnimationClip clip)
 	{
-		if ( arg2.name == _death_anim_name )
+		if ( clip.name == _death_anim_name )
 		{
 			OnDie();
 		}
-		else if ( arg2.name == _attack_anim_name )
+		else if ( clip.name == _attack_anim_name )
 		{
 			_animator.Play ( _idle_anim_name );
 		}

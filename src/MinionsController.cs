@@ -46,7 +46,6 @@ public class MinionsController : MonoBehaviour, ILoadGameData, ILoadable, ISetPo
     private bool _powerMode;
     private float _totalDistance;
     private float _minY;
-    private float _tempFloat;
     private BigEnemy _currentSpecial;
     private Vector2 _xRandomMinionsRange = Vector2.zero;
     private float _intervalSeed;
@@ -568,7 +567,7 @@ public class MinionsController : MonoBehaviour, ILoadGameData, ILoadable, ISetPo
         if (result.result != eInputResult.INVALID)
         {
             OneInputEnemy minion = _activeItems.GetActiveByID(_seqListController.sequenceList[0].ID);
-            int _minionID = _activeItems.list.IndexOf(minion);
+            int minionIndex = _activeItems.list.IndexOf(minion);
             GameManager.Instance.lastEnemyType = minion.GetType().Name;
             if (result.result == eInputResult.CORRECT)
             {
@@ -583,15 +582,15 @@ public class MinionsController : MonoBehaviour, ILoadGameData, ILoadable, ISetPo
             minion.isActive = false;
             _seqListController.UnregisterItemDetection(minion.ID);
 
-            if (TwoInARow && !GameManager.Instance.powerMode && result.result == eInputResult.CORRECT && _activeItems.list.Count > _minionID)
+            if (TwoInARow && !GameManager.Instance.powerMode && result.result == eInputResult.CORRECT && _activeItems.list.Count > minionIndex)
             {
-                OneInputEnemy minion2 = _activeItems.list[_minionID];
-                if (minion2 != null && minion2.type == inputtype)
+                OneInputEnemy nextMinion = _activeItems.list[minionIndex];
+                if (nextMinion != null && nextMinion.type == inputtype)
                 {
                     _player.ExplodeAttack();
-                    GameManager.Instance.AddEnemyPoints(minion2.pointsMultiplier);
-                    ReturnActiveToPool(minion2, true);
-                    _seqListController.UnregisterItemDetection(minion2.ID);
+                    GameManager.Instance.AddEnemyPoints(nextMinion.pointsMultiplier);
+                    ReturnActiveToPool(nextMinion, true);
+                    _seqListController.UnregisterItemDetection(nextMinion.ID);
                 }
             }
         }

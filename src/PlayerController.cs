@@ -328,7 +328,7 @@ public class PlayerController : MonoBehaviour,ICachable, ILoadGameData, ISetPowe
 	{
 	}
 
-    void OnAnimationCompleted(tk2dSpriteAnimator arg1, tk2dSpriteAnimationClip arg2)
+    void OnAnimationCompleted(tk2dSpriteAnimator animator, tk2dSpriteAnimationClip clip)
 	{
 		if (_attackSequenceActive)
         {
@@ -336,8 +336,8 @@ public class PlayerController : MonoBehaviour,ICachable, ILoadGameData, ISetPowe
 		}
         else
         {
-			if (arg1.CurrentClip.name == PlayerAnimFactory.DEATH) return;
-            if (arg1.CurrentClip.name == PlayerAnimFactory.PUSH)
+			if (animator.CurrentClip.name == PlayerAnimFactory.DEATH) return;
+            if (animator.CurrentClip.name == PlayerAnimFactory.PUSH)
             {
                 _animator.Play(_posState == ePlayerPosState.GROUNDED ? PlayerAnimFactory.WALK : PlayerAnimFactory.FLY);
             }

@@ -50,13 +50,13 @@ public class ProbabilityFactory : Factory
         Vector2 dir = _directions[UnityEngine.Random.Range(0, _directions.Length)];
         Vector3 p = CalcNewPosition();
 
-        Vector3 p2 = Camera.main.WorldToViewportPoint(p);
+        Vector3 viewportPos = Camera.main.WorldToViewportPoint(p);
         // Rerolls while the point is on screen (viewport 0..1 on both axes). If the square lies
         // entirely on screen, the loop never ends.
-        while (p2.x >= 0 && p2.x <= 1 && p2.y >= 0 && p2.y <= 1)
+        while (viewportPos.x >= 0 && viewportPos.x <= 1 && viewportPos.y >= 0 && viewportPos.y <= 1)
         {
             p = CalcNewPosition();
-            p2 = Camera.main.WorldToViewportPoint(p);
+            viewportPos = Camera.main.WorldToViewportPoint(p);
         }
 
         // SpawnData is a struct, so all its fields must be assigned before returning.

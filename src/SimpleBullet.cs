@@ -53,9 +53,9 @@ public class SimpleBullet : MonoBehaviour
 		_animator.Play ( Const.ANIM_BULLET_DEATH );
 	}
 
-	private void OnAnimationCompleted ( tk2dSpriteAnimator arg1, tk2dSpriteAnimationClip arg2)
+	private void OnAnimationCompleted ( tk2dSpriteAnimator animator, tk2dSpriteAnimationClip clip)
 	{
-		if ( arg2.name == Const.ANIM_BULLET_DEATH )
+		if ( clip.name == Const.ANIM_BULLET_DEATH )
 		{
 			onComplete.Dispatch ();
 		}

@@ -22,7 +22,7 @@ public class TouchController : MonoBehaviour
     private float _pressTime = 0;
     private bool _press = false;
     private bool _pressDispatched = false;
-    private Vector2 _v2 = Vector2.zero;
+    private Vector2 _releasePos = Vector2.zero;
     private static float _lastInputTime;
     private static float _inputInterval;
 
@@ -64,10 +64,10 @@ public class TouchController : MonoBehaviour
             _inputInterval = Time.timeSinceLevelLoad - _lastInputTime;
             _lastInputTime = Time.timeSinceLevelLoad;
 
-            _v2 = Input.mousePosition;
+            _releasePos = Input.mousePosition;
 
             _prevDirection = _direction;
-            _direction = _v2 - startPos;
+            _direction = _releasePos - startPos;
             _directionChosen = true;
 
             // Sent on every release, even when OnPress(true) never fired for a short tap.
