@@ -2,7 +2,7 @@ using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
 
-/// <summary>Jobs 12 and 15-21: store, purchases, pause, sound, leaderboards and achievements, Escape, ads and
+/// <summary>The store, purchases, pause, sound, leaderboards and achievements, Escape, ads and
 /// analytics, played through the host.</summary>
 public class MenuTests
 {

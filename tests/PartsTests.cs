@@ -6,7 +6,7 @@ using DG.Tweening;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 24-30: the reusable parts, used through their public calls.</summary>
+/// <summary>The reusable parts, used through their public calls.</summary>
 [Collection("Engine")]
 public class PartsTests
 {

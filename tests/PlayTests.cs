@@ -2,7 +2,7 @@ using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
 
-/// <summary>Jobs 2-9: a run played through the host as a new player plays it.</summary>
+/// <summary>A run played through the host as a new player plays it.</summary>
 public class PlayTests
 {
 	/// <summary>Play, then the tap the first tip asks for.</summary>

@@ -3,7 +3,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-/// <summary>Jobs 10, 11, 13 and 14: power mode, bosses, the skins' abilities and levels, played through the host.</summary>
+/// <summary>Power mode, bosses, the skins' abilities and levels, played through the host.</summary>
 public class PowerAndBossTests
 {
 	private static bool PowerButtonShown(string s) { return Regex.IsMatch(s, @"buttons:.* PowerButton"); }

@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 22 and 23: the scenery, effects, developer displays and settings.</summary>
+/// <summary>The scenery, effects, developer displays and settings.</summary>
 [Collection("Engine")]
 public class SceneryTests
 {
