@@ -4,9 +4,8 @@ using System.Collections.Generic;
 
 public class ActivesListController : MonoBehaviour
 {
-	private string 					_tString;
-	private float					_tFloat;
-	private Transform				_pt;
+	private float					_sameTypeRoll;
+	private Transform				_playerTf;
 	private Vector3					_vec;
 	
 	private List<OneInputEnemy> 	_activeItemsList 		= new List<OneInputEnemy>();
@@ -31,7 +30,7 @@ public class ActivesListController : MonoBehaviour
 	
 	private void Start()
 	{
-		_pt	= GameManager.Instance.player.tf;	
+		_playerTf	= GameManager.Instance.player.tf;	
 	}
 	
 	public OneInputEnemy GetActiveByID( int id )
@@ -50,9 +49,9 @@ public class ActivesListController : MonoBehaviour
 	{
 		if (_activeItemsList.Count > 0 )
 		{
-			_tFloat	= UnityEngine.Random.Range(0.00f, 1.00f);
+			_sameTypeRoll	= UnityEngine.Random.Range(0.00f, 1.00f);
 			
-			if ( _tFloat <= _activeItemsList[_activeItemsList.Count - 1].onNextSpawnSameTypeProb )
+			if ( _sameTypeRoll <= _activeItemsList[_activeItemsList.Count - 1].onNextSpawnSameTypeProb )
 			{
 				str = _activeItemsList[_activeItemsList.Count - 1].name;
 			}
@@ -69,7 +68,7 @@ public class ActivesListController : MonoBehaviour
 			{
 				_vec = _activeItemsList[i].tf.localPosition;
 				
-				if( _vec.y < _pt.localPosition.y - 200 )
+				if( _vec.y < _playerTf.localPosition.y - 200 )
 				{
 					outOfBoundsEvent.Dispatch( _activeItemsList[i]);
 				}
@@ -85,7 +84,7 @@ public class ActivesListController : MonoBehaviour
 					{
 						if(!_activeItemsList[i].isListening)
 						{
-							if(_vec.y - _pt.localPosition.y <= maxDistanceFromPlayer)
+							if(_vec.y - _playerTf.localPosition.y <= maxDistanceFromPlayer)
 							{
 								if(!GameManager.Instance.powerMode)
 								{
@@ -122,7 +121,7 @@ public class ActivesListController : MonoBehaviour
 							}
 						}
 						
-						if( _activeItemsList[i].isListening && _vec.y - _pt.localPosition.y <= minDistanceFromPlayer)
+						if( _activeItemsList[i].isListening && _vec.y - _playerTf.localPosition.y <= minDistanceFromPlayer)
 						{
 							_activeItemsList[i].isActive = false;
 							sequenceListController.UnregisterItemDetection( _activeItemsList[i].ID );

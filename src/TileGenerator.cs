@@ -7,7 +7,7 @@ public class TileGenerator : MonoBehaviour
 
     public float invisibleMargin = 500;
     protected bool _enabling;
-    private float _tfloat;
+    private float _minVisibleY;
 
 	protected virtual void Awake ()
 	{
@@ -20,7 +20,7 @@ public class TileGenerator : MonoBehaviour
     //Let the children change its position to keep the effect of an infinity layer of tiles
 	void Update ()
 	{
-	    _tfloat = CameraController.GetMinVisibleY;
+	    _minVisibleY = CameraController.GetMinVisibleY;
 
 	    // Walks backwards so handlers can remove the current child and append to the end without
 	    // revisiting it this frame.
@@ -28,7 +28,7 @@ public class TileGenerator : MonoBehaviour
 	    {
 	        // A child is recycled once it is more than invisibleMargin below the lowest visible Y:
 	        // at -300 with 500, that means below -800.
-	        if (_childList[i].localPosition.y < _tfloat - invisibleMargin)
+	        if (_childList[i].localPosition.y < _minVisibleY - invisibleMargin)
 	        {
 	            OnChildBecameInvisible(_childList[i]);
 	        }

@@ -16,7 +16,7 @@ public class tk2dCloneTrailController : MonoBehaviour
 	private Vector3 _previousPos;
 	private Vector3 _vel;
 	private Vector3 _vec3;
-	private Color _cc;
+	private Color _childColor;
 	
 	private void Awake()
 	{
@@ -61,9 +61,9 @@ public class tk2dCloneTrailController : MonoBehaviour
 		for(int i = 0; i < numTrails; i++)
 		{
 			_childSprites[i].SetSprite(_sprite.spriteId);
-			_cc = _childSprites[i].color;
-			_cc.a = 1 - ((float)i/(float)numTrails);
-			_childSprites[i].color = _cc;
+			_childColor = _childSprites[i].color;
+			_childColor.a = 1 - ((float)i/(float)numTrails);
+			_childSprites[i].color = _childColor;
 			_vec3 = _childTfs[i].localPosition;
 			
 			if(!lockX)
