@@ -64,8 +64,8 @@ public class GameSettings : MonoBehaviour
 			minInterval = 0.4f, maxInterval = 1.3f, minIntervalLimit = 0.35f, maxIntervalLimit = 0.40f,minY = 600, ySpeed = 240, maxYSpeed = 400, minDistanceFromPlayer = 1f, maxDistanceFromPlayer = 300,
 			prefabType = new List<SpawnPrefabData>()
 			{
-				new SpawnPrefabData(){name = "Enemy", spawnPercent = 0.97f},
-				new SpawnPrefabData(){name = "SuperEnemy", spawnPercent = 0.03f}
+				new SpawnPrefabData(){name = Const.PREFAB_NAME_BASIC_MINION, spawnPercent = 0.97f},
+				new SpawnPrefabData(){name = Const.PREFAB_NAME_SPECIAL_MINION, spawnPercent = 0.03f}
 			},
 			boostSpeed = 0.6f,
 			bossSpawn = new BossSpawnData ()
