@@ -322,6 +322,13 @@ public class PlayerController : MonoBehaviour,ICachable, ILoadGameData, ISetPowe
 			_animator.Play(PlayerAnimFactory.WALK);
 		}
 	}
+
+	/// <summary>A death that came during the move in or out of power mode plays once the player is in place.</summary>
+	void OnPowerMoveComplete()
+	{
+		if (_dying)
+			PlayDeathAnimation();
+	}
 	
 	
 	void OnDeathAnimationCompleted()
@@ -577,7 +584,7 @@ public class PlayerController : MonoBehaviour,ICachable, ILoadGameData, ISetPowe
             {
                 _activeTween.Kill();
             }
-            _activeTween = _tf.DOLocalMoveX(powerXpos, jumpAnimSpeed).SetEase(Ease.InOutQuint).OnComplete(() => { if (_dying) PlayDeathAnimation(); });
+            _activeTween = _tf.DOLocalMoveX(powerXpos, jumpAnimSpeed).SetEase(Ease.InOutQuint).OnComplete(OnPowerMoveComplete);
         }
         else
         {
@@ -586,7 +593,7 @@ public class PlayerController : MonoBehaviour,ICachable, ILoadGameData, ISetPowe
             {
                 _activeTween.Kill();
             }
-            _activeTween = _tf.DOLocalMoveX(_startX, jumpAnimSpeed).SetEase(Ease.InOutQuint).OnComplete(() => { if (_dying) PlayDeathAnimation(); });
+            _activeTween = _tf.DOLocalMoveX(_startX, jumpAnimSpeed).SetEase(Ease.InOutQuint).OnComplete(OnPowerMoveComplete);
         }
     }
     #endregion Methods
